@@ -1,0 +1,36 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+using PathologicalGames;
+
+public class DeleteAndCreateInSameFrame : MonoBehaviour
+{
+    public SpawnPool poolPrefab;
+
+    void Start()
+    {
+        StartCoroutine(DoIt());
+    }
+
+
+    /// <summary>
+    /// Every 2 seconds a pool is created and destroyed. DestroyAll also removes every other
+    /// registered pool.
+    /// </summary>
+    IEnumerator DoIt()
+    {
+        while (true)
+        {
+            SpawnPool pool = (SpawnPool)Instantiate(poolPrefab);
+            yield return new WaitForSeconds(2);
+
+            PoolManager.Pools.Destroy(pool.poolName);
+
+            pool = (SpawnPool)Instantiate(poolPrefab);
+            yield return new WaitForSeconds(2);
+
+            PoolManager.Pools.DestroyAll();
+        }
+    }
+}
