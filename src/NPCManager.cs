@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using ConsoliDLL;
 
 
 public class NPCManager : MonoBehaviour
@@ -153,7 +152,7 @@ public class NPCManager : MonoBehaviour
         }
         else
         {
-            if(spawner.Placing == NPCSpawner.PlacingType.AnyPlace)
+            if(spawner.Placing == NPCSpawner.PlacingType.OnePlane)
             {
                 if (!GameManager.Instance.Sandbox)
                 {
@@ -287,11 +286,11 @@ public class NPCManager : MonoBehaviour
                             // in this pass; the break also ends scanning of the remaining targets
                             // for this pass.
                             distanceSqr = distanceToOtherObj;
-                            if(Targets_POI[i].AI.GetBehaviouType().Type == NPCTypes.AirWithContinueFire && Attacker_NPC.GetComponent<NPCWeapon>().Weapon == NPCWeaponObj.Pistol)
+                            if(Targets_POI[i].AI.GetBehaviouType().Type == NPCTypes.AirWithContinueFire && Attacker_NPC.GetComponent<NPCWeapon>().Weapon == NPCWeapons.PROJECTILE)
                             {
                                break;
                             }
-                            if (Targets_POI[i].AI.GetBehaviouType().Type == NPCTypes.AirWithStaticFire && Attacker_NPC.GetComponent<NPCWeapon>().Weapon == NPCWeaponObj.Pistol)
+                            if (Targets_POI[i].AI.GetBehaviouType().Type == NPCTypes.AirWithStaticFire && Attacker_NPC.GetComponent<NPCWeapon>().Weapon == NPCWeapons.PROJECTILE)
                             {
                                 break;
                             }

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using System.Text.RegularExpressions;
-using UnityEngine.Purchasing;
 
 /// <summary>
 /// Places and removes units for both teams before a battle, either on grid cells or anywhere on a

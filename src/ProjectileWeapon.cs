@@ -1,7 +1,44 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds no behaviour; it only marks an object as a projectile weapon.
+/// Fires a pooled ProjectileBullet from WeaponOrigin after the attack delay; AIWeapon sets its fields.
 /// </summary>
 public class ProjectileWeapon : MonoBehaviour {
+    [HideInInspector]
+    [Header("Weapon Properties")]
+    public float WeaponDamage;
+
+    [HideInInspector]
+    public string CollisionMask;
+
+    [HideInInspector]
+    public int LayerIndex;
+
+    [HideInInspector]
+    public Transform WeaponOrigin;
+
+    [HideInInspector]
+    public GameObject bulletPrefab;
+
+    [HideInInspector]
+    public float BulletForce;
+
+    private void FireWeapon()
+    {
+        // Spawned from the Projectiles pool, the one ProjectileBullet despawns into.
+        Transform Bullet = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(bulletPrefab, WeaponOrigin.position, WeaponOrigin.rotation);
+        ProjectileBullet TempBullet = Bullet.GetComponent<ProjectileBullet>();
+
+        TempBullet.BulletDamage = WeaponDamage;
+        TempBullet.CollisionMask = CollisionMask;
+        // A plain hit compares the collider's layer number; an explosion's overlap takes the mask.
+        TempBullet.LayerIndex = TempBullet.isExplosive ? LayerIndex : LayerMask.NameToLayer(CollisionMask);
+        Bullet.GetComponent<Rigidbody>().AddForce(WeaponOrigin.forward * BulletForce, ForceMode.Impulse);
+    }
+
+    public void WeaponAttack(float attackDelay)
+    {
+        // Calls FireWeapon by name after attackDelay seconds, as MeleeWeapon does.
+        Invoke("FireWeapon", attackDelay);
+    }
 }

@@ -36,11 +36,12 @@ public class SaveMeta
 /// One table row's fields. Several rows may carry the same CharacterID.
 /// </summary>
 [Serializable]
-public class MetaCharacterIdentification
+public class MetaInfo
 {
     public int CharacterID;                 //Which character these meta fields belongs to/ Which is the id of this meta field belongs to
     public string Name;
     public string Type;
+    public string Army;
     public int Upgrades;
     public int Health;
     public int Damage;

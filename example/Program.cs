@@ -1,0 +1,92 @@
+// The example host: plays the engine's part for the game's scripts. It builds the scenes the game
+// loads (Scenes.cs), drives frames and reads commands from a file named on the command line or from
+// standard input.
+using System;
+using System.IO;
+using System.Linq;
+using CnControls;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    const string Usage = "commands: scene NAME | press OBJECT | tap X Z | axis NAME VALUE | wait SECONDS | show | "
+        + "sandbox on|off | level N | army N | pause | resume | quit";
+
+    public static int Main(string[] args)
+    {
+        TextReader input = Console.In;
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--account" && i + 1 < args.Length) GooglePlayGames.PlayGamesPlatform.SignedInAccount = args[++i];
+            else if (args[i] == "--data" && i + 1 < args.Length) Application.persistentDataPath = args[++i];
+            else input = new StreamReader(args[i]);
+        }
+        SceneBuilder.Install();
+        SceneManager.LoadScene(0);
+        Engine.Step();
+        string line;
+        while ((line = input.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            Console.WriteLine("> " + line);
+            if (!Run(line.Split(new[] { ' ' }, 2))) break;
+        }
+        return 0;
+    }
+
+    static bool Run(string[] cmd)
+    {
+        string arg = cmd.Length > 1 ? cmd[1].Trim() : "";
+        switch (cmd[0])
+        {
+            case "scene": SceneManager.LoadScene(arg); Engine.Step(); break;
+            case "press": Press(arg); break;
+            case "tap": Tap(arg.Split(' ').Select(float.Parse).ToArray()); break;
+            case "axis":
+                string[] a = arg.Split(' ');
+                CnInputManager.SetAxis(string.Join(" ", a.Take(a.Length - 1)), float.Parse(a.Last()));
+                break;
+            case "wait": Engine.Run(float.Parse(arg)); break;
+            case "show": Show(); break;
+            case "sandbox": GameManager.Instance.Sandbox = arg == "on"; break;
+            case "level": GameManager.Instance.CurrentLevel = int.Parse(arg); break;
+            case "army": GameManager.Instance.SelectedArmy = int.Parse(arg); break;
+            case "pause": Engine.Pause(true); Engine.Step(); break;
+            case "resume": Engine.Pause(false); Engine.Step(); break;
+            case "quit": Engine.Quit(); return false;
+            default: Console.WriteLine(Usage); break;
+        }
+        return true;
+    }
+
+    // a tap on a Button by its object name or path
+    public static void Press(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        Button button = go == null ? null : go.GetComponent<Button>();
+        if (button == null) { Console.WriteLine("no button " + name); return; }
+        button.Press();
+        Engine.Step();
+    }
+
+    // a tap on the ground map at world x, z: held for one frame, then released
+    public static void Tap(float[] xz)
+    {
+        Input.mousePosition = new Vector3(xz[0], xz[1], 0);
+        Input.MouseButtons[0] = true;
+        Engine.Step();
+        Input.MouseButtons[0] = false;
+        Engine.Step();
+    }
+
+    public static void Show()
+    {
+        foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
+            Console.WriteLine(PathOf(t.transform) + ": " + t.text);
+    }
+
+    static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+}

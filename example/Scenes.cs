@@ -1,0 +1,62 @@
+// The host's scene registry: the build's scenes are the game's Scenes enum in order, and each is built
+// by a method of SceneBuilder named Build + the scene name (one file per scene under Scenes/).
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static partial class SceneBuilder
+{
+    public static void Install()
+    {
+        SceneManager.BuildScenes = Enum.GetNames(typeof(Scenes));
+        SceneManager.Loader = Build;
+    }
+
+    static void Build(string scene)
+    {
+        MethodInfo m = typeof(SceneBuilder).GetMethod("Build" + scene, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+        if (m == null) { Debug.Log("(the host has no objects for scene " + scene + ")"); return; }
+        m.Invoke(null, null);
+    }
+
+    // helpers the scene files share: objects, UI texts and buttons with their inspector values
+    public static GameObject Make(string name, Transform parent = null, params Type[] components)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        foreach (Type t in components) go.AddComponent(t);
+        return go;
+    }
+    public static T Make<T>(string name, Transform parent = null) where T : Component
+    {
+        return Make(name, parent).AddComponent<T>();
+    }
+    public static Text MakeText(string name, Transform parent, string text = "")
+    {
+        Text t = Make<Text>(name, parent);
+        t.text = text;
+        return t;
+    }
+    public static Button MakeButton(string name, Transform parent, Action onClick = null)
+    {
+        Button b = Make<Button>(name, parent);
+        b.gameObject.AddComponent<Image>();
+        if (onClick != null) b.onClick.AddListener(() => onClick());
+        return b;
+    }
+    public static Transform MakeCanvas()
+    {
+        if (EventSystem.current == null) Make<EventSystem>("EventSystem");
+        return Make("Canvas").transform;
+    }
+    public static Camera MakeCamera(Vector3 position)
+    {
+        Camera cam = Make<Camera>("Main Camera");
+        cam.tag = "MainCamera";
+        cam.transform.position = position;
+        return cam;
+    }
+}

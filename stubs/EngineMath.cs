@@ -1,0 +1,338 @@
+// Stand-in for the Unity engine's math types (UnityEngine: Vector2, Vector3, Quaternion, Mathf, Random, Ray, Bounds, Color).
+using System;
+
+namespace UnityEngine
+{
+    public struct Vector2
+    {
+        public float x, y;
+        public Vector2(float x, float y) { this.x = x; this.y = y; }
+        public static Vector2 zero { get { return new Vector2(0, 0); } }
+        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+        public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
+        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
+        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
+        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
+        public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
+        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+        public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
+    }
+
+    public struct Vector3
+    {
+        public float x, y, z;
+        public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
+        public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
+        public static Vector3 one { get { return new Vector3(1, 1, 1); } }
+        public static Vector3 up { get { return new Vector3(0, 1, 0); } }
+        public static Vector3 down { get { return new Vector3(0, -1, 0); } }
+        public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
+        public static Vector3 back { get { return new Vector3(0, 0, -1); } }
+        public static Vector3 right { get { return new Vector3(1, 0, 0); } }
+        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
+        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+        public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+        public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
+        public void Normalize() { this = normalized; }
+        public float this[int i]
+        {
+            get { return i == 0 ? x : i == 1 ? y : z; }
+            set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; }
+        }
+        public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+        public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+        public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
+        public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+        public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
+        public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
+        public static float Angle(Vector3 from, Vector3 to)
+        {
+            float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+            if (d < 1e-10f) return 0;
+            return (float)(Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1, 1)) * Mathf.Rad2Deg);
+        }
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
+        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
+        {
+            // rotates the direction and blends the length
+            t = Mathf.Clamp01(t);
+            float la = a.magnitude, lb = b.magnitude;
+            if (la < 1e-6f || lb < 1e-6f) return Lerp(a, b, t);
+            Quaternion r = Quaternion.FromToRotation(a, b);
+            return (Quaternion.Slerp(Quaternion.identity, r, t) * (a / la)) * (la + (lb - la) * t);
+        }
+        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+        {
+            Vector3 d = target - current;
+            float m = d.magnitude;
+            if (m <= maxDistanceDelta || m < 1e-6f) return target;
+            return current + d / m * maxDistanceDelta;
+        }
+        public static Vector3 Project(Vector3 v, Vector3 n)
+        {
+            float s = Dot(n, n);
+            return s < 1e-10f ? zero : n * (Dot(v, n) / s);
+        }
+        public static Vector3 ProjectOnPlane(Vector3 v, Vector3 planeNormal) { return v - Project(v, planeNormal); }
+        public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+        public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+        public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
+        public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+        public static Vector3 operator *(float d, Vector3 a) { return a * d; }
+        public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+        public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 1e-10f; }
+        public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
+        public override bool Equals(object o) { return o is Vector3 && this == (Vector3)o; }
+        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
+        public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
+    }
+
+    public struct Quaternion
+    {
+        public float x, y, z, w;
+        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+        public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
+
+        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        {
+            axis = axis.normalized;
+            double h = angle * Mathf.Deg2Rad * 0.5;
+            float s = (float)Math.Sin(h);
+            return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(h));
+        }
+        // Unity's order: z, then x, then y
+        public static Quaternion Euler(float x, float y, float z)
+        {
+            return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+        }
+        public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                // inverse of Euler(): R = Ry * Rx * Rz
+                Vector3 f = this * Vector3.forward, u = this * Vector3.up, r = this * Vector3.right;
+                float ex = (float)Math.Asin(Mathf.Clamp(-f.y, -1, 1));
+                float ey, ez;
+                if (Math.Abs(f.y) < 0.9999f)
+                {
+                    ey = (float)Math.Atan2(f.x, f.z);
+                    ez = (float)Math.Atan2(r.y, u.y);
+                }
+                else
+                {
+                    ey = (float)Math.Atan2(-r.z, r.x);
+                    ez = 0;
+                }
+                return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
+            }
+            set { this = Euler(value); }
+        }
+        static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
+
+        public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+        public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+        public static float Angle(Quaternion a, Quaternion b)
+        {
+            float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
+            return (float)(2.0 * Math.Acos(d) * Mathf.Rad2Deg);
+        }
+        public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
+        public static Quaternion LookRotation(Vector3 forward, Vector3 up)
+        {
+            if (forward.sqrMagnitude < 1e-10f) return identity;
+            Vector3 f = forward.normalized;
+            Vector3 r = Vector3.Cross(up, f);
+            if (r.sqrMagnitude < 1e-10f) r = Vector3.Cross(Vector3.forward, f);
+            if (r.sqrMagnitude < 1e-10f) r = Vector3.right;
+            r = r.normalized;
+            Vector3 u = Vector3.Cross(f, r);
+            // rotation matrix columns r, u, f
+            float m00 = r.x, m01 = u.x, m02 = f.x, m10 = r.y, m11 = u.y, m12 = f.y, m20 = r.z, m21 = u.z, m22 = f.z;
+            float tr = m00 + m11 + m22;
+            Quaternion q;
+            if (tr > 0)
+            {
+                float s = (float)Math.Sqrt(tr + 1) * 2;
+                q = new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s);
+            }
+            else if (m00 > m11 && m00 > m22)
+            {
+                float s = (float)Math.Sqrt(1 + m00 - m11 - m22) * 2;
+                q = new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
+            }
+            else if (m11 > m22)
+            {
+                float s = (float)Math.Sqrt(1 + m11 - m00 - m22) * 2;
+                q = new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s);
+            }
+            else
+            {
+                float s = (float)Math.Sqrt(1 + m22 - m00 - m11) * 2;
+                q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
+            }
+            return q.Normalized();
+        }
+        public static Quaternion FromToRotation(Vector3 from, Vector3 to)
+        {
+            Vector3 a = from.normalized, b = to.normalized;
+            float d = Vector3.Dot(a, b);
+            if (d > 0.999999f) return identity;
+            if (d < -0.999999f)
+            {
+                Vector3 axis = Vector3.Cross(Vector3.right, a);
+                if (axis.sqrMagnitude < 1e-6f) axis = Vector3.Cross(Vector3.up, a);
+                return AngleAxis(180, axis);
+            }
+            Vector3 c = Vector3.Cross(a, b);
+            return new Quaternion(c.x, c.y, c.z, 1 + d).Normalized();
+        }
+        Quaternion Normalized()
+        {
+            float m = (float)Math.Sqrt(x * x + y * y + z * z + w * w);
+            return m < 1e-10f ? identity : new Quaternion(x / m, y / m, z / m, w / m);
+        }
+        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            float d = Dot(a, b);
+            if (d < 0) { b = new Quaternion(-b.x, -b.y, -b.z, -b.w); d = -d; }
+            if (d > 0.9995f) return Lerp(a, b, t);
+            double th = Math.Acos(d), s = Math.Sin(th);
+            float wa = (float)(Math.Sin((1 - t) * th) / s), wb = (float)(Math.Sin(t * th) / s);
+            return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
+        }
+        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            if (Dot(a, b) < 0) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
+            return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).Normalized();
+        }
+        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
+        {
+            float angle = Angle(from, to);
+            return angle < 1e-4f ? to : Slerp(from, to, Math.Min(1f, maxDegreesDelta / angle));
+        }
+        public static Quaternion operator *(Quaternion a, Quaternion b)
+        {
+            return new Quaternion(
+                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+                a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
+                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
+                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+        }
+        public static Vector3 operator *(Quaternion q, Vector3 v)
+        {
+            Vector3 u = new Vector3(q.x, q.y, q.z);
+            Vector3 t = Vector3.Cross(u, v) * 2;
+            return v + t * q.w + Vector3.Cross(u, t);
+        }
+        public static bool operator ==(Quaternion a, Quaternion b) { return Math.Abs(Dot(a, b)) > 0.999999f; }
+        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
+        public override bool Equals(object o) { return o is Quaternion && this == (Quaternion)o; }
+        public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode() ^ w.GetHashCode(); }
+        public override string ToString() { return eulerAngles.ToString(); }
+    }
+
+    public static class Mathf
+    {
+        public const float PI = (float)Math.PI;
+        public const float Infinity = float.PositiveInfinity;
+        public const float Deg2Rad = PI / 180f;
+        public const float Rad2Deg = 180f / PI;
+        public static float Abs(float f) { return Math.Abs(f); }
+        public static int Abs(int i) { return Math.Abs(i); }
+        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+        public static float Atan(float f) { return (float)Math.Atan(f); }
+        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+        public static float Max(float a, float b) { return Math.Max(a, b); }
+        public static int Max(int a, int b) { return Math.Max(a, b); }
+        public static float Min(float a, float b) { return Math.Min(a, b); }
+        public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
+        public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
+        public static float Clamp01(float v) { return Clamp(v, 0, 1); }
+        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+        public static float Repeat(float t, float length) { return Clamp(t - (float)Math.Floor(t / length) * length, 0, length); }
+        public static float PingPong(float t, float length) { t = Repeat(t, length * 2); return length - Math.Abs(t - length); }
+        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
+        {
+            smoothTime = Math.Max(0.0001f, smoothTime);
+            float dt = Time.deltaTime;
+            float omega = 2f / smoothTime, x = omega * dt;
+            float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
+            float change = current - target;
+            float temp = (currentVelocity + omega * change) * dt;
+            currentVelocity = (currentVelocity - omega * temp) * exp;
+            float output = target + (change + temp) * exp;
+            if ((target - current > 0f) == (output > target))
+            {
+                output = target;
+                currentVelocity = dt > 0 ? (output - target) / dt : 0;
+            }
+            return output;
+        }
+    }
+
+    public static class Random
+    {
+        static System.Random rng = new System.Random();
+        // set by a host or test that needs repeatable runs
+        public static void InitState(int seed) { rng = new System.Random(seed); }
+        public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
+        public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
+        public static float value { get { return (float)rng.NextDouble(); } }
+        public static Vector3 insideUnitSphere
+        {
+            get
+            {
+                while (true)
+                {
+                    Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
+                    if (v.sqrMagnitude <= 1) return v;
+                }
+            }
+        }
+    }
+
+    public struct Ray
+    {
+        public Vector3 origin, direction;
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Vector3 GetPoint(float d) { return origin + direction * d; }
+    }
+
+    public struct Bounds
+    {
+        public Vector3 center, extents;
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
+        public Vector3 size { get { return extents * 2; } set { extents = value * 0.5f; } }
+        public Vector3 min { get { return center - extents; } }
+        public Vector3 max { get { return center + extents; } }
+        public void Encapsulate(Bounds b)
+        {
+            Vector3 lo = Vector3.Min(min, b.min), hi = Vector3.Max(max, b.max);
+            center = (lo + hi) * 0.5f; extents = (hi - lo) * 0.5f;
+        }
+        public bool Intersects(Bounds b)
+        {
+            return min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
+        }
+        public override string ToString() { return "Center: " + center + ", Extents: " + extents; }
+    }
+
+    public struct Color
+    {
+        public float r, g, b, a;
+        public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        public Color(float r, float g, float b) : this(r, g, b, 1) { }
+        public static Color red { get { return new Color(1, 0, 0); } }
+        public static Color white { get { return new Color(1, 1, 1); } }
+        public static Color Lerp(Color x, Color y, float t)
+        {
+            t = Mathf.Clamp01(t);
+            return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
+        }
+        public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
+    }
+}
