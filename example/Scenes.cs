@@ -1,6 +1,8 @@
 // The host's scene registry: the build's scenes are the game's Scenes enum in order, and each is built
-// by a method of SceneBuilder named Build + the scene name (one file per scene under Scenes/).
+// by the methods of SceneBuilder named Build + the scene name, and Build + scene + _Part
+// (files under Scenes/).
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -17,9 +19,11 @@ public static partial class SceneBuilder
 
     static void Build(string scene)
     {
-        MethodInfo m = typeof(SceneBuilder).GetMethod("Build" + scene, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
-        if (m == null) { Debug.Log("(the host has no objects for scene " + scene + ")"); return; }
-        m.Invoke(null, null);
+        // Build<Scene>, then any Build<Scene>_<Part> in name order
+        MethodInfo[] parts = typeof(SceneBuilder).GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+            .Where(m => m.Name == "Build" + scene || m.Name.StartsWith("Build" + scene + "_")).OrderBy(m => m.Name).ToArray();
+        if (parts.Length == 0) Debug.Log("(the host has no objects for scene " + scene + ")");
+        foreach (MethodInfo m in parts) m.Invoke(null, null);
     }
 
     // helpers the scene files share: objects, UI texts and buttons with their inspector values
