@@ -197,6 +197,7 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             Collider[] all = Colliders().ToArray();
+            Rigidbody[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
             foreach (Rigidbody rb in Engine.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()).ToArray())
             {
                 if (rb.isKinematic) continue;
@@ -213,9 +214,10 @@ namespace UnityEngine
                 foreach (Collider own in rb.GetComponentsInChildren<Collider>())
                 {
                     if (own.isTrigger || !own.enabled) continue;
-                    foreach (Collider ground in all)
+                    for (int g = 0; g < all.Length; g++)
                     {
-                        if (ground.isTrigger || ground.attachedRigidbody != null || !Overlap(own, ground, 0)) continue;
+                        Collider ground = all[g];
+                        if (ground.isTrigger || bodies[g] != null || !Overlap(own, ground, 0)) continue;
                         Bounds bo = own.bounds, bg = ground.bounds;
                         if (bo.center.y < bg.max.y || rb.velocity.y > 0) continue;
                         rb.transform.position += new Vector3(0, bg.max.y - bo.min.y, 0);
@@ -225,12 +227,14 @@ namespace UnityEngine
             }
             var now = new HashSet<Tuple<Collider, Collider>>();
             all = Colliders().ToArray();
+            bodies = all.Select(c => c.attachedRigidbody).ToArray();
+            // only pairs with a body can touch
             for (int i = 0; i < all.Length; i++)
-                for (int j = i + 1; j < all.Length; j++)
+                for (int j = 0; j < all.Length; j++)
                 {
-                    Collider a = all[i], b = all[j];
-                    Rigidbody ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
-                    if ((ra == null && rbb == null) || ra == rbb || !Overlap(a, b, ContactSlop)) continue;
+                    if (bodies[i] == null || i == j || (bodies[j] != null && j < i)) continue;
+                    Collider a = all[Math.Min(i, j)], b = all[Math.Max(i, j)];
+                    if (bodies[i] == bodies[j] || !Overlap(a, b, ContactSlop)) continue;
                     var pair = Tuple.Create(a, b);
                     now.Add(pair);
                     if (!touching.Contains(pair)) pending.Add(pair);
