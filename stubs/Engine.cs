@@ -160,12 +160,18 @@ namespace UnityEngine
                 mb.coroutines.RemoveAll(c => c.done);
             }
             Each("LateUpdate");
+            DestroyDue();
+            SceneManagement.SceneManager.LoadPending();
+            DestroyDue();   // a scene object destroyed in its Awake never starts
+        }
+
+        static void DestroyDue()
+        {
             foreach (var d in destroyQueue.Where(d => d.Value <= Time.time).ToArray())
             {
                 destroyQueue.Remove(d);
                 DestroyNow(d.Key);
             }
-            SceneManagement.SceneManager.LoadPending();
         }
 
         // Plays frames for the given seconds of unscaled time.
