@@ -49,6 +49,7 @@ public static class Program
                 string[] a = arg.Split(' ');
                 CnInputManager.SetAxis(string.Join(" ", a.Take(a.Length - 1)), float.Parse(a.Last()));
                 break;
+            case "set": Set(arg); break;
             case "wait": Engine.Run(float.Parse(arg)); break;
             case "show": Show(); break;
             case "sandbox": GameManager.Instance.Sandbox = arg == "on"; break;
@@ -69,6 +70,18 @@ public static class Program
         Button button = go == null ? null : go.GetComponent<Button>();
         if (button == null) { Console.WriteLine("no button " + name); return; }
         button.Press();
+        Engine.Step();
+    }
+
+    // the player moving the Slider on the named object to a value, or turning its Toggle on or off
+    static void Set(string arg)
+    {
+        int space = arg.LastIndexOf(' ');
+        GameObject go = GameObject.Find(arg.Substring(0, Math.Max(space, 0)));
+        string value = arg.Substring(space + 1);
+        if (go != null && go.GetComponent<Slider>() != null) go.GetComponent<Slider>().value = float.Parse(value);
+        else if (go != null && go.GetComponent<Toggle>() != null) go.GetComponent<Toggle>().isOn = value == "on";
+        else { Console.WriteLine("no slider or toggle " + arg); return; }
         Engine.Step();
     }
 

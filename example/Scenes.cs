@@ -15,6 +15,7 @@ public static partial class SceneBuilder
     {
         SceneManager.BuildScenes = Enum.GetNames(typeof(Scenes));
         SceneManager.Loader = Build;
+        ImportMeta();
     }
 
     static void Build(string scene)

@@ -101,6 +101,8 @@ public class ReadDataFromJSON : MonoBehaviour
 
             MetaValues.Add(gameMetaData);
         }
+
+        CreateScriptableObject.Instance.CreateAsset(MetaValues, DatabaseAssetName);
     }
 
     /// <summary>
@@ -153,6 +155,8 @@ public class ReadDataFromJSON : MonoBehaviour
 
             MetaValues.Add(gameMetaData);
         }
+
+        CreateScriptableObject.Instance.CreateAsset(MetaValues, DatabaseAssetName);
     }
 
 

@@ -64,4 +64,20 @@ public class CreateScriptableObject
             return instance;
         }
     }
+
+    /// <summary>
+    /// Makes the list the meta asset kept in Resources under the given name; an asset already there
+    /// gets the new list, so WritingScriptableObject.Instance sees it.
+    /// </summary>
+    public void CreateAsset(List<GameMetaData> MetaValues, string AssetName)
+    {
+        asset = Resources.Load(AssetName) as WritingScriptableObject;
+        if (asset == null)
+        {
+            asset = ScriptableObject.CreateInstance<WritingScriptableObject>();
+            asset.name = AssetName;
+            Resources.Register(AssetName, asset);   //The editor saves it at DatabaseAssetPath, a Resources folder
+        }
+        asset.SetMeta(MetaValues);
+    }
 }
