@@ -25,7 +25,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             objects.Clear(); behaviours.Clear(); destroyQueue.Clear();
-            Time.time = 0; Time.timeScale = 1; Time.frameCount = 0;
+            Time.time = 0; Time.clock = 0; Time.timeScale = 1; Time.frameCount = 0;
             SceneManagement.SceneManager.pending = null;
         }
 
@@ -134,7 +134,7 @@ namespace UnityEngine
         {
             Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
-            Time.time += Time.deltaTime;
+            Time.time = (float)(Time.clock += Time.deltaTime);
             Time.frameCount++;
             RunStarts();
             Each("FixedUpdate");
@@ -392,5 +392,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale = 1;
+        internal static double clock; // summed in double so frame times stay exact
     }
 }

@@ -24,7 +24,9 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity, centerOfMass;
-        public float mass = 1;
+        float bodyMass = 1;
+        // the engine keeps a body's mass within 1e-7 .. 1e9
+        public float mass { get { return bodyMass; } set { bodyMass = Mathf.Clamp(value, 1e-7f, 1e9f); } }
         public bool isKinematic, useGravity = true;
         public RigidbodyConstraints constraints;
         public void AddForce(Vector3 force, ForceMode mode)
