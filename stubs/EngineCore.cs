@@ -65,6 +65,7 @@ namespace UnityEngine
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
 
     public sealed class GameObject : Object
     {

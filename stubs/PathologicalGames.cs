@@ -137,6 +137,9 @@ namespace PathologicalGames
         // this pool, is placed, activated and sent OnSpawned(pool).
         public Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot)
         {
+            // A destroyed pool has no transform to hold its instances, as in Unity.
+            if (this == null)
+                throw new MissingReferenceException("The object of type 'SpawnPool' has been destroyed but you are still trying to access it.");
             if (prefabPools == null)
                 Init();
 
