@@ -69,10 +69,10 @@ public static partial class SceneBuilder
         carScript.rb = car.GetComponent<Rigidbody>();
         carScript.com = Make("CenterOfMass", car.transform).transform;
         carScript.com.localPosition = new Vector3(0, -0.3f, 0.4f);
-        carScript.LeftFrontWheel = Wheel("LeftFrontWheel", car.transform, -1, 1.4f);
-        carScript.RightFrontWheel = Wheel("RightFrontWheel", car.transform, 1, 1.4f);
-        carScript.LeftRearWheel = Wheel("LeftRearWheel", car.transform, -1, -1.4f);
-        carScript.RightRearWheel = Wheel("RightRearWheel", car.transform, 1, -1.4f);
+        carScript.LeftFrontWheel = CarWheel("LeftFrontWheel", car.transform, -1, 1.4f);
+        carScript.RightFrontWheel = CarWheel("RightFrontWheel", car.transform, 1, 1.4f);
+        carScript.LeftRearWheel = CarWheel("LeftRearWheel", car.transform, -1, -1.4f);
+        carScript.RightRearWheel = CarWheel("RightRearWheel", car.transform, 1, -1.4f);
 
         Make<SetActiveScene>("SceneSettings").SceneName = "Effects";
 
@@ -96,24 +96,24 @@ public static partial class SceneBuilder
         });
         MakeButton("ClearBounds", canvas, () => bounds.Clear());
 
-        Watch(canvas, "Clock", () => "t = " + Time.time.ToString("F2", CultureInfo.InvariantCulture) + " s");
-        Watch(canvas, "DeadSoldier", () => soldier == null ? "destroyed" : "at " + soldier.transform.position);
-        Watch(canvas, "SmokePuff", () => puff == null ? "destroyed" : "smoking");
-        Watch(canvas, "Ragdoll", () => "at " + ragdoll.transform.position + ", push force " + (ragdollScript.force == null ? "removed" : "on")
+        StatusLine(canvas, "Clock", () => "t = " + Time.time.ToString("F2", CultureInfo.InvariantCulture) + " s");
+        StatusLine(canvas, "DeadSoldier", () => soldier == null ? "destroyed" : "at " + soldier.transform.position);
+        StatusLine(canvas, "SmokePuff", () => puff == null ? "destroyed" : "smoking");
+        StatusLine(canvas, "Ragdoll", () => "at " + ragdoll.transform.position + ", push force " + (ragdollScript.force == null ? "removed" : "on")
             + ", colliders on " + ragdoll.GetComponentsInChildren<Collider>().Count(c => c.enabled) + "/3");
-        Watch(canvas, "Turret", () => "at " + turret.transform.position + ", collider " + (turret.GetComponent<Collider>().enabled ? "on" : "off")
+        StatusLine(canvas, "Turret", () => "at " + turret.transform.position + ", collider " + (turret.GetComponent<Collider>().enabled ? "on" : "off")
             + ", gravity " + (turret.GetComponent<Rigidbody>().useGravity ? "on" : "off") + ", mass " + turret.GetComponent<Rigidbody>().mass.ToString(CultureInfo.InvariantCulture));
-        Watch(canvas, "Crate", () => crate == null ? "destroyed" : "standing");
-        Watch(canvas, "Beam", () => "trail " + beam.Trail.positions[0] + " -> " + beam.Trail.positions[1]);
-        Watch(canvas, "FireEffect", () => string.Join(", ", new[] { flames, sparks }.Select(p => p.name + " "
+        StatusLine(canvas, "Crate", () => crate == null ? "destroyed" : "standing");
+        StatusLine(canvas, "Beam", () => "trail " + beam.Trail.positions[0] + " -> " + beam.Trail.positions[1]);
+        StatusLine(canvas, "FireEffect", () => string.Join(", ", new[] { flames, sparks }.Select(p => p.name + " "
             + (p.colorOverLifetime.color == null ? "no colour" : p.colorOverLifetime.color.Start + " to " + p.colorOverLifetime.color.End))));
-        Watch(canvas, "Car", () => "centre of mass " + carScript.rb.centerOfMass + ", wheel colliders "
+        StatusLine(canvas, "Car", () => "centre of mass " + carScript.rb.centerOfMass + ", wheel colliders "
             + string.Join("/", car.GetComponentsInChildren<Transform>().Where(t => t.name.EndsWith("Wheel")).Select(t => t.GetComponents<WheelCollider>().Length))
             + (carScript.LeftFrontWheelCollider == null ? "" : ", fields set"));
-        Watch(canvas, "ActiveScene", () => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        StatusLine(canvas, "ActiveScene", () => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 
-    static Transform Wheel(string name, Transform car, float x, float z)
+    static Transform CarWheel(string name, Transform car, float x, float z)
     {
         Transform t = Make(name, car).transform;
         t.localPosition = new Vector3(x, -0.3f, z);

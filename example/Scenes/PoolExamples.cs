@@ -58,11 +58,11 @@ public static partial class SceneBuilder
 
         Transform canvas = MakeCanvas();
         MakeButton("StartDeleteAndCreate", canvas, () => deleteAndCreate.gameObject.SetActive(true));
-        Watch(canvas, "Pools", () => string.Join(", ", UnityEngine.Object.FindObjectsOfType<SpawnPool>().Select(p => p.poolName)));
+        StatusLine(canvas, "Pools", () => string.Join(", ", UnityEngine.Object.FindObjectsOfType<SpawnPool>().Select(p => p.poolName)));
         foreach (SpawnPool pool in new[] { projectiles, particles, audio })
         {
             Transform holder = pool.transform;
-            Watch(canvas, pool.name, () => holder == null ? "destroyed" : string.Join(", ", holder.Cast<Transform>().Select(Describe)));
+            StatusLine(canvas, pool.name, () => holder == null ? "destroyed" : string.Join(", ", holder.Cast<Transform>().Select(DescribePooled)));
         }
     }
 
@@ -74,7 +74,7 @@ public static partial class SceneBuilder
         return c;
     }
 
-    static string Describe(Transform inst)
+    static string DescribePooled(Transform inst)
     {
         string s = inst.name + (inst.gameObject.activeSelf ? "" : " (despawned)");
         AudioSource a = inst.GetComponent<AudioSource>();
@@ -83,11 +83,11 @@ public static partial class SceneBuilder
     }
 
     // a UI text (NAMEStatus) the host keeps showing a value read from the scene
-    static void Watch(Transform canvas, string name, Func<string> read)
+    static void StatusLine(Transform canvas, string name, Func<string> read)
     {
-        MakeText(name + "Status", canvas).gameObject.AddComponent<WatchText>().Read = read;
+        MakeText(name + "Status", canvas).gameObject.AddComponent<StatusLineText>().Read = read;
     }
-    public class WatchText : MonoBehaviour
+    public class StatusLineText : MonoBehaviour
     {
         public Func<string> Read;
         void LateUpdate() { GetComponent<Text>().text = Read(); }
