@@ -535,7 +535,11 @@ public class AIBehaviour : MonoBehaviour
 
             BM.RemoveFromList(Team, this);
 
-            BM.DecreaseAttacker(this, TargetAI);
+            // A unit that dies while searching has no TargetAI to leave.
+            if (TargetAI != null)
+            {
+                BM.DecreaseAttacker(this, TargetAI);
+            }
 
             MG.RemoveFromGrid(Row, Column, Team);
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 
 /// <summary>
@@ -80,6 +81,22 @@ public class BattlePlacement : MonoBehaviour {
     void Awake() {
         SwitchTeam("TeamA");
         Audio = GetComponent<AudioSource>();
+    }
+    /// <summary>
+    /// Placement starts once every Awake has run.
+    /// </summary>
+    void Start() {
+        InitializeUI();
+    }
+    /// <summary>
+    /// PlayButton handler: hands the placed teams to the grid battle (in level mode team B is the
+    /// level's) and loads it.
+    /// </summary>
+    public void Play() {
+        GameManager.Instance.TeamA = TeamA;
+        GameManager.Instance.TeamB = GameManager.Instance.Sandbox ? TeamB : Levels.GameLevels[GameManager.Instance.CurrentLevel - 1].TeamB;
+        GameManager.Instance.SessionStatus = 1;
+        SceneManager.LoadScene(Scenes.Battlefield.ToString());
     }
     /// <summary>
     /// Must run once before placement starts: it creates the cells and sets TempCoins and

@@ -188,8 +188,9 @@ public class MatrixGrid : MonoBehaviour
     /// <param name="team">Team.</param>
     IEnumerator CheckBattle(Teams team)
     {
-        // The one-second wait delays the end screen; the count is read after the wait, not at the
-        // death.
+        // The count is read at the death, so only the death that empties a side ends the battle
+        // (once); the one-second wait then delays the end screen.
+        if ((team == Teams.TEAM_A ? TeamA : TeamB).Count != 0) yield break;
         yield return new WaitForSeconds(1.0f);
         switch (team)
         {

@@ -264,7 +264,12 @@ namespace UnityEngine
         {
             return t.IsClass && !t.IsAbstract && t != typeof(string) && !typeof(Object).IsAssignableFrom(t)
                 && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t)
-                && !(t.IsGenericType && t.GetGenericTypeDefinition() != typeof(List<>)) && t.GetConstructor(Type.EmptyTypes) != null;
+                && !(t.IsGenericType && t.GetGenericTypeDefinition() != typeof(List<>));
+        }
+        // a class without a parameterless constructor is still serialized: made without running one
+        static object New(Type t)
+        {
+            return t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
         }
         static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
 
@@ -282,7 +287,7 @@ namespace UnityEngine
                 else if (IsList(t)) f.SetValue(o, Activator.CreateInstance(t));
                 else if (IsSerializableClass(t))
                 {
-                    object v = Activator.CreateInstance(t);
+                    object v = New(t);
                     ApplyDefaults(v, depth + 1);
                     f.SetValue(o, v);
                 }
@@ -322,7 +327,7 @@ namespace UnityEngine
             }
             if (IsSerializableClass(t))
             {
-                object copy = Activator.CreateInstance(t);
+                object copy = New(t);
                 Copy(v, copy, map, depth + 1);
                 return copy;
             }
