@@ -6,12 +6,13 @@ using System.IO;
 using System.Linq;
 using CnControls;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class Program
 {
-    const string Usage = "commands: scene NAME | press OBJECT | tap X Z | axis NAME VALUE | wait SECONDS | show | "
+    const string Usage = "commands: scene NAME | press OBJECT | tap X Z | pinch FROM TO | axis NAME VALUE | wait SECONDS | show | "
         + "sandbox on|off | level N | army N | pause | resume | quit";
 
     public static int Main(string[] args)
@@ -45,6 +46,7 @@ public static class Program
             case "scene": SceneManager.LoadScene(arg); Engine.Step(); break;
             case "press": Press(arg); break;
             case "tap": Tap(arg.Split(' ').Select(float.Parse).ToArray()); break;
+            case "pinch": Pinch(arg.Split(' ').Select(float.Parse).ToArray()); break;
             case "axis":
                 string[] a = arg.Split(' ');
                 CnInputManager.SetAxis(string.Join(" ", a.Take(a.Length - 1)), float.Parse(a.Last()));
@@ -62,13 +64,47 @@ public static class Program
         return true;
     }
 
-    // a tap on a Button by its object name or path
+    // a tap on a Button by its object name or path, or by its label under a named object
+    // ("RosterA/Archer"); pointer handlers on it get the touch down and, a frame later, up
     public static void Press(string name)
     {
-        GameObject go = GameObject.Find(name);
+        GameObject go = name.Contains("#") ? Nth(name) : GameObject.Find(name) ?? ByLabel(name);
         Button button = go == null ? null : go.GetComponent<Button>();
         if (button == null) { Console.WriteLine("no button " + name); return; }
         button.Press();
+        IPointerDownHandler[] down = go.GetComponents<IPointerDownHandler>();
+        foreach (IPointerDownHandler h in down) h.OnPointerDown(new PointerEventData());
+        Engine.Step();
+        if (down.Length == 0) return;
+        foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(new PointerEventData());
+        Engine.Step();
+    }
+
+    // "NAME#k": the k-th (from 1) active object of that name, in the order they were made
+    static GameObject Nth(string name)
+    {
+        string[] parts = name.Split('#');
+        return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == parts[0])
+            .Skip(int.Parse(parts[1]) - 1).FirstOrDefault();
+    }
+
+    static GameObject ByLabel(string path)
+    {
+        int cut = path.LastIndexOf('/');
+        GameObject scope = cut < 0 ? null : GameObject.Find(path.Substring(0, cut));
+        string label = path.Substring(cut + 1);
+        if (cut >= 0 && scope == null) return null;
+        return UnityEngine.Object.FindObjectsOfType<Button>().Select(b => b.gameObject).FirstOrDefault(b =>
+            (scope == null || b.transform.IsChildOf(scope.transform)) && b.GetComponentsInChildren<Text>().Any(t => t.text == label));
+    }
+
+    // two fingers moving apart (or together) from FROM to TO screen units, for one frame
+    public static void Pinch(float[] d)
+    {
+        Input.Touches.Add(new Touch { position = new Vector2(-d[1] / 2, 0), deltaPosition = new Vector2((d[0] - d[1]) / 2, 0) });
+        Input.Touches.Add(new Touch { position = new Vector2(d[1] / 2, 0), deltaPosition = new Vector2((d[1] - d[0]) / 2, 0) });
+        Engine.Step();
+        Input.Touches.Clear();
         Engine.Step();
     }
 

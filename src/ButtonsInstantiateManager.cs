@@ -52,5 +52,6 @@ public class ButtonsInstantiateManager : MonoBehaviour
 
             }
         }
+        Container.SetListener();
     }
 }

@@ -1,0 +1,197 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// A fresh world with a tiny meta asset of the test's own, registered as the unit table import would.
+static class TestWorld
+{
+    public static void Fresh(params GameMetaData[] meta)
+    {
+        Engine.Reset();
+        SceneBuilder.Install();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "battle-tests-" + Path.GetRandomFileName());
+        typeof(GameManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(WritingScriptableObject).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        SaveData.Instance = new SaveData();
+        var asset = ScriptableObject.CreateInstance<WritingScriptableObject>();
+        asset.SetMeta(meta.ToList());
+        Resources.Register(ReadDataFromJSON.Instance.DatabaseAssetName, asset);
+        GameMeta.InitializeMetaList();
+    }
+
+    // a character with one attribute row per gem price (the first level costs no gems)
+    public static GameMetaData Unit(string name, ArmyType army, CharacterTypes type, int health, int damage, float range, int coins, params int[] gems)
+    {
+        var data = new GameMetaData { CharacterName = name, Army = army, CharacterType = type, CharacterAttributes = new List<CharacterAttribute>() };
+        foreach (int g in new[] { 0 }.Concat(gems))
+            data.CharacterAttributes.Add(new CharacterAttribute { Health = health, Damage = damage, Speed = 3, AttackRange = range, AttackDelay = 1, CoinsPrice = coins, GemsPrice = g });
+        return data;
+    }
+
+    public static GameMetaData[] Armies()
+    {
+        return new[] { Unit("Footman", ArmyType.Knights, CharacterTypes.Melee, 100, 25, 4, 50, 10, 20),
+            Unit("Archer", ArmyType.Knights, CharacterTypes.Ranged, 60, 15, 100, 80),
+            Unit("Giant", ArmyType.Orcs, CharacterTypes.Heavy, 300, 40, 6, 250, 30) };
+    }
+
+    public static void Load(string scene, bool sandbox, int level = 1)
+    {
+        GameManager.Instance.Sandbox = sandbox;
+        GameManager.Instance.CurrentLevel = level;
+        SceneManager.LoadScene(scene);
+        Engine.Step();
+        Engine.Step();
+    }
+
+    public static string Text(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
+    public static void Tap(float x, float z) { Program.Tap(new[] { x, z }); }
+}
+
+public class PlacementTests
+{
+    [Fact]
+    public void ArmyButtonsChooseArmiesButLockedOnesKeepTheOldChoice()
+    {
+        TestWorld.Fresh(TestWorld.Armies());
+        TestWorld.Load("ArmySelection", false);
+        Program.Press("ArmyA1");
+        Program.Press("ArmyA5");
+        Assert.Equal(ArmyType.Skeletons, GameManager.Instance.ArmyA);
+        Assert.Equal("ArmyA5", GameObject.Find("MarkerA").transform.parent.name);
+        SaveData.Instance.BarbarianUnlocked = true;
+        Program.Press("ArmyA5");
+        Assert.Equal(ArmyType.Barbarian, GameManager.Instance.ArmyA);
+        Program.Press("RangedTab");
+        Assert.Null(GameObject.Find("MeleePanel"));
+        Assert.NotNull(GameObject.Find("RangedPanel"));
+        Assert.Equal("RangedTab", GameObject.Find("Highlight").transform.parent.name);
+    }
+
+    [Fact]
+    public void RosterShowsTheArmysUnitsAndSelectsOne()
+    {
+        TestWorld.Fresh(TestWorld.Armies());
+        TestWorld.Load("Battle", true);
+        var rosterA = GameObject.Find("RosterA").GetComponentsInChildren<ShowImageOnButtons>();
+        Assert.Equal(new[] { "Footman", "Archer" }, rosterA.Select(b => b.Name.text));
+        Assert.Equal("80", rosterA[1].PriceTextBox.text);
+        Assert.Equal("60", rosterA[1].Health.text);
+        Program.Press("RosterA/Archer");
+        Assert.Equal("Archer", GameManager.Instance.MetaOfPlayer.CharacterName);
+        Assert.Equal(NPCTeams.TeamA, GameManager.Instance.PlacingTeam);
+        Assert.Equal(new[] { false, true }, rosterA.Select(b => b.Highlighter.activeSelf));
+        // the class buttons, joined by SetListener, show the stats and set the unit and price
+        Program.Press("ClassPanel/Giant");
+        Assert.Equal("40", TestWorld.Text("Canvas/Placement/ClassPanel/Damage"));
+        Assert.Equal(2, GameManager.Instance.characterId);
+        Assert.Equal(250, GameManager.Instance.PriceOfObjectToInstantiate);
+    }
+
+    [Fact]
+    public void SandboxCellsTakeUnitsWithinTheLimitAndRemovalRefunds()
+    {
+        TestWorld.Fresh(TestWorld.Armies());
+        TestWorld.Load("Battle", true);
+        NPCManager manager = NPCManager.Instance;
+        Assert.Equal(24, manager.GridA.transform.childCount);
+        Assert.Equal(new[] { "Grid Dark", "Grid Light" }, manager.GridA.GetComponentsInChildren<MeshRenderer>().Take(2).Select(r => r.sharedMaterial.name));
+        NPCSpawner.Instance.sandboxNumberTeamA = 2;
+        TestWorld.Tap(-5, -14);                       // nothing selected
+        Program.Press("ClassPanel/Footman");
+        TestWorld.Tap(-5, -14);
+        TestWorld.Tap(-5, -14);                       // occupied
+        TestWorld.Tap(-3, -14);
+        TestWorld.Tap(-1, -14);                       // past the limit
+        Assert.Equal(2, GameObject.Find("TeamA Units").transform.childCount);
+        Assert.Equal("100", TestWorld.Text("TeamA_Price"));
+        Assert.Equal("2/10", TestWorld.Text("TeamA_Members"));
+        CellInfo cell = manager.GridA.transform.GetChild(0).GetComponent<CellInfo>();
+        Assert.Equal("Footman", cell.GetObjectOccupied().name);
+        Engine.Run(0.6f);
+        Assert.False(manager.Play.interactable);
+        Program.Press("ClassPanel/Giant");
+        TestWorld.Tap(-5, 8);
+        Engine.Run(0.6f);
+        Assert.True(manager.Play.interactable);
+        Program.Press("AddRemove");
+        TestWorld.Tap(-5, -14);
+        Assert.False(cell.GetBoolOccupied());
+        Assert.Equal("50", TestWorld.Text("TeamA_Price"));
+        Assert.Equal("1/10", TestWorld.Text("TeamA_Members"));
+        Assert.Equal(1, manager.TeamACount);
+    }
+
+    [Fact]
+    public void LevelModeSpendsCashPlacesTheEnemyForceAndKeepsTeamBClosed()
+    {
+        TestWorld.Fresh(TestWorld.Armies());
+        TestWorld.Load("Battle", false, 1);
+        var enemy = Object.FindObjectOfType<AutoLevelGeneration>();
+        Transform teamB = GameObject.Find("TeamB Units").transform;
+        Assert.Equal(3, teamB.childCount);
+        Transform gridB = NPCManager.Instance.GridB.transform;
+        foreach (Transform unit in teamB)
+        {
+            int cell = Enumerable.Range(0, gridB.childCount).First(i => gridB.GetChild(i).position == unit.position);
+            Assert.InRange(cell / 18, 0, 5);
+            Assert.InRange(cell % 18, 0, 8);
+        }
+        int sum = teamB.Cast<Transform>().Sum(t => GameMeta.GetCharacterMeta(t.GetComponent<NPCBehaviour>().CharacterId, 0).CharacterAttributes.CoinsPrice);
+        Assert.Equal(sum, GameManager.Instance.placedAmount);
+        Assert.Equal(sum.ToString(), TestWorld.Text("TeamB_Price"));
+        Assert.Equal("3/3", TestWorld.Text("TeamB_Members"));
+
+        Program.Press("ClassPanel/Archer");
+        TestWorld.Tap(-18, 6);                        // team B's grid: closed in level mode
+        Assert.Equal(3, teamB.childCount);
+        for (int i = 0; i < 4; i++) TestWorld.Tap(-18 + 1.5f * i, -34);
+        Assert.Equal(3, GameObject.Find("TeamA Units").transform.childCount);   // 300 cash buys 3 archers
+        Assert.Equal("60", TestWorld.Text("TeamA_Price"));
+        Assert.Equal("3/4", TestWorld.Text("TeamA_Members"));
+        Program.Press("AddRemove");
+        TestWorld.Tap(-18, -34);
+        Assert.Equal("140", TestWorld.Text("TeamA_Price"));
+    }
+
+    [Fact]
+    public void PlanePlacingNeedsTheSelectedTeamsGround()
+    {
+        TestWorld.Fresh(TestWorld.Armies());
+        TestWorld.Load("BattlePlane", true);
+        Assert.Equal(20, GameObject.Find("Deployment").transform.childCount);
+        Program.Press("RosterB/Giant");
+        TestWorld.Tap(-3, -12);                       // team A's ground
+        Assert.Equal(0, GameObject.Find("TeamA Units").transform.childCount);
+        TestWorld.Tap(-3, 10);
+        Assert.True(Vector3.Distance(new Vector3(-3, 0, 10), GameObject.Find("TeamB Units").transform.GetChild(0).position) < 0.01f);
+        Assert.Equal("250", TestWorld.Text("TeamB_Price"));
+    }
+
+    [Fact]
+    public void UpgradesSpendGemsUpToMax()
+    {
+        TestWorld.Fresh(TestWorld.Armies());
+        SaveData.Instance.Gems = 25;
+        TestWorld.Load("Upgrades", false);
+        Text[] prices = GameObject.Find("Rows").GetComponentsInChildren<Text>().ToArray();
+        Assert.Equal(new[] { "10", "MAX", "30" }, prices.Select(t => t.text));
+        Assert.False(prices[1].GetComponentInParent<Button>().interactable);
+        Program.Press("Upgrade#1");
+        Assert.Equal(1, SaveData.Instance.CharacterIDs[0].UpgradeID);
+        Assert.Equal("15", TestWorld.Text("Gems"));
+        Assert.Equal("20", prices[0].text);
+        Program.Press("Upgrade#1");                   // 20 gems needed, 15 held
+        Assert.Equal(1, SaveData.Instance.CharacterIDs[0].UpgradeID);
+        Assert.Equal("15", TestWorld.Text("Gems"));
+        SaveData.Instance = new SaveData();
+        GSF_SaveLoad.LoadProgress();
+        Assert.Equal(15, SaveData.Instance.Gems);
+        Assert.Equal(1, SaveData.Instance.CharacterIDs[0].UpgradeID);
+    }
+}
