@@ -12,7 +12,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    const string Usage = "commands: scene NAME | press OBJECT | tap X Z | pinch FROM TO | axis NAME VALUE | wait SECONDS | show | "
+    const string Usage = "commands: scene NAME | press OBJECT | tap X Z | pinch FROM TO | axis NAME VALUE | wait SECONDS | show [PART] | "
         + "sandbox on|off | level N | army N | pause | resume | quit";
 
     public static int Main(string[] args)
@@ -52,7 +52,7 @@ public static class Program
                 CnInputManager.SetAxis(string.Join(" ", a.Take(a.Length - 1)), float.Parse(a.Last()));
                 break;
             case "wait": Engine.Run(float.Parse(arg)); break;
-            case "show": Show(); break;
+            case "show": Show(arg); break;
             case "sandbox": GameManager.Instance.Sandbox = arg == "on"; break;
             case "level": GameManager.Instance.CurrentLevel = int.Parse(arg); break;
             case "army": GameManager.Instance.SelectedArmy = int.Parse(arg); break;
@@ -118,10 +118,11 @@ public static class Program
         Engine.Step();
     }
 
-    public static void Show()
+    // every active UI text, or those whose path has the given part
+    public static void Show(string part = "")
     {
         foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
-            Console.WriteLine(PathOf(t.transform) + ": " + t.text);
+            if (PathOf(t.transform).Contains(part)) Console.WriteLine(PathOf(t.transform) + ": " + t.text);
     }
 
     static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }

@@ -25,6 +25,12 @@ public static class Units
         }
     }
 
+    public static GameObject Prefab(string kind)
+    {
+        if (holder == null) MakePrefabs();
+        return prefabs[kind];
+    }
+
     // Gives each meta character its prefab, team materials and icons (prefabs are made once per world).
     public static void Assign(List<GameMetaData> list)
     {
@@ -58,17 +64,18 @@ public static class Units
     static List<GameMetaData> FallbackMeta()
     {
         var list = new List<GameMetaData>();
+        // ground units first, so the early levels' enemy forces (the first characters) fight on the ground
         // name, army, class, health, damage, speed, attack range (squared distance), delay, coins, gems
         Add(list, "Footman", ArmyType.Knights, CharacterTypes.Melee, 100, 25, 3, 4, 1, 50, 10);
         Add(list, "Archer", ArmyType.Knights, CharacterTypes.Ranged, 60, 15, 3, 100, 1.5f, 80, 15);
         Add(list, "Rider", ArmyType.Knights, CharacterTypes.Cavalry, 150, 30, 6, 4, 1, 120, 20);
-        Add(list, "Gryphon", ArmyType.Knights, CharacterTypes.Epic, 120, 20, 4, 36, 1, 200, 40);
         Add(list, "Bomber", ArmyType.Orcs, CharacterTypes.Melee, 50, 60, 4, 9, 0.5f, 40, 10);
         Add(list, "Shaman", ArmyType.Orcs, CharacterTypes.Ranged, 60, 10, 3, 100, 2, 90, 15);
         Add(list, "Giant", ArmyType.Orcs, CharacterTypes.Heavy, 300, 40, 2, 6, 1.5f, 250, 30);
         Add(list, "Catapult", ArmyType.Orcs, CharacterTypes.Special, 80, 30, 2, 144, 2.5f, 150, 25);
-        Add(list, "Dragon", ArmyType.Orcs, CharacterTypes.Epic, 150, 20, 4, 49, 1, 300, 50);
         Add(list, "Skeleton", ArmyType.Skeletons, CharacterTypes.Melee, 70, 20, 3, 4, 1, 30, 10, 1);
+        Add(list, "Gryphon", ArmyType.Knights, CharacterTypes.Epic, 120, 20, 4, 36, 1, 200, 40);
+        Add(list, "Dragon", ArmyType.Orcs, CharacterTypes.Epic, 150, 20, 4, 49, 1, 300, 50);
         Add(list, "Warship", ArmyType.Knights, CharacterTypes.Special, 200, 20, 2, 144, 2, 350, 60);
         return list;
     }
@@ -191,6 +198,7 @@ public static class Units
         behaviour.SearchDelay = 0.5f;
         behaviour.StrafeRange = 225;
         behaviour.AttackRange = 4;
+        behaviour.Damage = 20;
         // upgrade models named by upgrade number, each with a body to tint and cloth marked _Edit
         behaviour.Levels = new GameObject[4];
         for (int l = 0; l < 4; l++)

@@ -134,7 +134,7 @@ public class PlacementTests
         TestWorld.Load("Battle", false, 1);
         var enemy = Object.FindObjectOfType<AutoLevelGeneration>();
         Transform teamB = GameObject.Find("TeamB Units").transform;
-        Assert.Equal(3, teamB.childCount);
+        Assert.Equal(2, teamB.childCount);
         Transform gridB = NPCManager.Instance.GridB.transform;
         foreach (Transform unit in teamB)
         {
@@ -145,18 +145,23 @@ public class PlacementTests
         int sum = teamB.Cast<Transform>().Sum(t => GameMeta.GetCharacterMeta(t.GetComponent<NPCBehaviour>().CharacterId, 0).CharacterAttributes.CoinsPrice);
         Assert.Equal(sum, GameManager.Instance.placedAmount);
         Assert.Equal(sum.ToString(), TestWorld.Text("TeamB_Price"));
-        Assert.Equal("3/3", TestWorld.Text("TeamB_Members"));
+        Assert.Equal("2/2", TestWorld.Text("TeamB_Members"));
 
         Program.Press("ClassPanel/Archer");
         TestWorld.Tap(-18, 6);                        // team B's grid: closed in level mode
-        Assert.Equal(3, teamB.childCount);
-        for (int i = 0; i < 4; i++) TestWorld.Tap(-18 + 1.5f * i, -34);
-        Assert.Equal(3, GameObject.Find("TeamA Units").transform.childCount);   // 300 cash buys 3 archers
-        Assert.Equal("60", TestWorld.Text("TeamA_Price"));
-        Assert.Equal("3/4", TestWorld.Text("TeamA_Members"));
+        Assert.Equal(2, teamB.childCount);
+        for (int i = 0; i < 5; i++) TestWorld.Tap(-18 + 1.5f * i, -34);
+        Transform teamA = GameObject.Find("TeamA Units").transform;
+        Assert.Equal(4, teamA.childCount);             // the level's unit limit
+        Assert.Equal("80", TestWorld.Text("TeamA_Price"));
+        Assert.Equal("4/4", TestWorld.Text("TeamA_Members"));
         Program.Press("AddRemove");
         TestWorld.Tap(-18, -34);
-        Assert.Equal("140", TestWorld.Text("TeamA_Price"));
+        Assert.Equal("160", TestWorld.Text("TeamA_Price"));
+        Program.Press("AddRemove");
+        Program.Press("ClassPanel/Giant");
+        TestWorld.Tap(-18, -34);                       // 250 coins needed, 160 left
+        Assert.Equal(3, teamA.childCount);
     }
 
     [Fact]

@@ -29,7 +29,7 @@ public static partial class SceneBuilder
         Camera cam = MakeCamera(new Vector3(0, 50, -50));
         var placementCam = cam.gameObject.AddComponent<PlacementCamera>();
         placementCam.StartPos = Marker("PlacementView", new Vector3(0, 30, -30), 45);
-        placementCam.Destination = Marker("SpecialView", new Vector3(0, 15, 20), 60);
+        placementCam.Destination = Marker("SpecialSpot", new Vector3(0, 15, 20), 60);
         placementCam.TimeToReachStart = 3;
         placementCam.TimeToReachStartSpecial = 2;
         placementCam.speedtime = placementCam.speedtimeSpecial = 2;
@@ -127,7 +127,7 @@ public static partial class SceneBuilder
         spawner.FullPanel.SetActive(false);
         spawner.Mask = perCell ? 1 << 9 : (1 << 9) | (1 << 10) | (1 << 11);
         spawner.LevelSpawnNumber = new[] { 4, 6, 8, 10, 12, 14 };
-        spawner.LevelCash = new[] { 300, 450, 600, 800, 1000, 1200 };
+        spawner.LevelCash = new[] { 400, 500, 600, 800, 1000, 1200 };
         spawner.Place = new Sprite { name = "Place" };
         spawner.Remove = new Sprite { name = "Remove" };
         spawner.AddRemoveButton = MakeButton("AddRemove", p, () => spawner.ToggleAdd()).GetComponent<Image>();
@@ -187,8 +187,8 @@ public static partial class SceneBuilder
             enemy.MinX = new Vector2(0, 5);
             enemy.MinY = new Vector2(0, 8);
             for (int l = 0; l < 6; l++)
-                enemy.Level.Add(new AutoLevelGeneration.Levels { numberOfNPC = 3 + l, minimumRangeOfUpgrade = 0,
-                    maximumRangeOfUpgrade = 1 + l / 2, RangeOfNPCToSpawnInLevelFromMeta = 5 + l });
+                enemy.Level.Add(new AutoLevelGeneration.Levels { numberOfNPC = 2 + l, minimumRangeOfUpgrade = 0,
+                    maximumRangeOfUpgrade = 1 + l / 2, RangeOfNPCToSpawnInLevelFromMeta = 5 + l });   // level 1 draws characters 0 to 5
         }
         Make<BattleWatch>("Watch", canvas);
     }
@@ -255,7 +255,9 @@ public class BattleWatch : MonoBehaviour
     Dictionary<NPCStateManager, HashSet<NPCStates>> seen = new Dictionary<NPCStateManager, HashSet<NPCStates>>();
     Dictionary<NPCStateManager, string> kinds = new Dictionary<NPCStateManager, string>();
     HashSet<NPCStateManager> dead = new HashSet<NPCStateManager>();
-    Text cameraText, timeText, panelText, popUpText, resultText;
+    HashSet<string> shots = new HashSet<string>();
+    Text cameraText, timeText, panelText, popUpText, resultText, unitsText;
+    float timeScale = 1;
 
     void Awake()
     {
@@ -264,6 +266,7 @@ public class BattleWatch : MonoBehaviour
         panelText = SceneBuilder.MakeText("Panels", transform);
         popUpText = SceneBuilder.MakeText("PopUp", transform);
         resultText = SceneBuilder.MakeText("Result", transform);
+        unitsText = SceneBuilder.MakeText("Units", transform);
     }
 
     void LateUpdate()
@@ -279,16 +282,39 @@ public class BattleWatch : MonoBehaviour
             }
             NPCBehaviour b = s.GetComponent<NPCBehaviour>();
             if (!GameManager.Instance.BattleStarted && (b == null || !b.IsForMainMenu)) continue;
-            if (s.IsAlive && seen[s].Add(s.State)) Debug.Log("  " + kinds[s] + " -> " + s.State);
+            if (s.IsAlive && seen[s].Add(s.State))
+            {
+                Animator anim = s.GetComponent<Animator>();
+                Debug.Log("  " + kinds[s] + " -> " + s.State + (anim != null && anim.speed != 1 ? " (animator speed " + anim.speed + ")" : ""));
+            }
             if (!s.IsAlive && dead.Add(s))
             {
                 string how = type == null ? "" : type.Type == NPCTypes.AirWithContinueFire || type.Type == NPCTypes.AirWithStaticFire ? "DeadAir" : type.DeadEffect.ToString();
                 Debug.Log("  t=" + Time.time.ToString("0.0") + " DIED " + kinds[s] + " (" + how + ")");
             }
         }
+        // each kind of shot the first time it flies, and the beams drawn
+        PathologicalGames.SpawnPool pool = FindObjectOfType<PathologicalGames.SpawnPool>();
+        if (pool != null)
+            foreach (NPCProjectileBullet shot in pool.GetComponentsInChildren<NPCProjectileBullet>())
+            {
+                string kind = shot.name.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9');
+                rayshoot beam = shot.GetComponent<rayshoot>();
+                if (shots.Add(kind)) Debug.Log("  shot " + kind + ": " + shot.missileType + (shot.isExplosive ? ", explosive" : "") + " at " + (shot.targetObject != null ? shot.targetObject.name : "-"));
+                if (beam != null && shots.Add(beam.GetInstanceID() + " " + beam.AimPoint)) Debug.Log("  beam drawn " + Round(beam.Trail.positions[0]) + " -> " + Round(beam.Trail.positions[1]));
+            }
+        if (Time.timeScale != timeScale)
+        {
+            timeScale = Time.timeScale;
+            ActionCamera a = FindObjectOfType<ActionCamera>();
+            Debug.Log("  t=" + Time.time.ToString("0.0") + " timeScale " + timeScale + (a != null ? ", action camera at " + Round(a.transform.position) + " on " + a.Target.name : ""));
+        }
+        unitsText.text = string.Join("; ", FindObjectsOfType<NPCBehaviour>().Select(b => b.name + " " + b.Team + " " + b.GetStateMachine()?.State
+            + " hp " + b.Health + (b.TargetAI_B != null ? " at " + b.TargetAI_B.name : "")));
         Camera main = Camera.main;
         Transform cam = main != null ? main.transform : null;
-        if (cam != null) cameraText.text = "main camera " + Round(cam.position) + " pitch " + System.Math.Round(cam.eulerAngles.x) + " yaw " + System.Math.Round(cam.eulerAngles.y);
+        if (cam != null) cameraText.text = "main camera " + Round(cam.position) + " pitch " + System.Math.Round(cam.eulerAngles.x) + " yaw " + System.Math.Round(cam.eulerAngles.y)
+            + (CameraMovement.Instance != null && CameraMovement.Instance.shaketrue ? ", shaking" : "");
         else cameraText.text = "main camera off";
         ActionCamera action = FindObjectOfType<ActionCamera>();
         timeText.text = "timeScale " + Time.timeScale + (action != null && action.Target != null ? ", action camera on " + action.Target.name + " at " + Round(action.transform.position) : "");
