@@ -85,7 +85,6 @@ namespace UnityEngine
     public class Gradient
     {
         public Color Start = Color.white, End = Color.white;
-        public Color Evaluate(float time) { return Color.Lerp(Start, End, time); }
     }
     public class ParticleSystem : Component
     {

@@ -196,8 +196,6 @@ namespace UnityEngine
             }
             return Engine.AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Engine.AllObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
@@ -284,9 +282,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { }
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; }
         public void Invoke(string methodName, float time) { invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time)); }
-        public void CancelInvoke() { invokes.Clear(); }
-        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.Key == methodName); }
-        public bool IsInvoking(string methodName) { return invokes.Any(i => i.Key == methodName); }
         public static void print(object message) { Debug.Log(message); }
     }
 

@@ -7,9 +7,7 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public static Vector2 zero { get { return new Vector2(0, 0); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-        public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
@@ -28,9 +26,7 @@ namespace UnityEngine
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
         public static Vector3 down { get { return new Vector3(0, -1, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-        public static Vector3 back { get { return new Vector3(0, 0, -1); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
@@ -133,11 +129,6 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
         public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return (float)(2.0 * Math.Acos(d) * Mathf.Rad2Deg);
-        }
         public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
         public static Quaternion LookRotation(Vector3 forward, Vector3 up)
         {
@@ -209,11 +200,6 @@ namespace UnityEngine
             if (Dot(a, b) < 0) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
             return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).Normalized();
         }
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            return angle < 1e-4f ? to : Slerp(from, to, Math.Min(1f, maxDegreesDelta / angle));
-        }
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(
@@ -248,7 +234,6 @@ namespace UnityEngine
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Max(float a, float b) { return Math.Max(a, b); }
         public static int Max(int a, int b) { return Math.Max(a, b); }
-        public static float Min(float a, float b) { return Math.Min(a, b); }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
         public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0, 1); }
@@ -281,7 +266,6 @@ namespace UnityEngine
         public static void InitState(int seed) { rng = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-        public static float value { get { return (float)rng.NextDouble(); } }
         public static Vector3 insideUnitSphere
         {
             get
@@ -309,11 +293,6 @@ namespace UnityEngine
         public Vector3 size { get { return extents * 2; } set { extents = value * 0.5f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
-        public void Encapsulate(Bounds b)
-        {
-            Vector3 lo = Vector3.Min(min, b.min), hi = Vector3.Max(max, b.max);
-            center = (lo + hi) * 0.5f; extents = (hi - lo) * 0.5f;
-        }
         public bool Intersects(Bounds b)
         {
             return min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
@@ -328,11 +307,6 @@ namespace UnityEngine
         public Color(float r, float g, float b) : this(r, g, b, 1) { }
         public static Color red { get { return new Color(1, 0, 0); } }
         public static Color white { get { return new Color(1, 1, 1); } }
-        public static Color Lerp(Color x, Color y, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-        }
         public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
     }
 }

@@ -48,7 +48,6 @@ namespace UnityEngine
             set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
@@ -60,7 +59,6 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(v.x / NonZero(s.x), v.y / NonZero(s.y), v.z / NonZero(s.z));
         }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void Translate(Vector3 t) { Translate(t, Space.Self); }
@@ -104,7 +102,6 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = value; } }
         public Vector2 offsetMin, offsetMax;
     }
 }
