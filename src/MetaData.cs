@@ -231,8 +231,8 @@ public class MetaData : MonoBehaviour
             if(CurrentRank == Ranks[_inc].GameRank)
             {
                 // Crossing the next threshold carries the excess over, e.g. 130 XP against 100
-                // required leaves 30. CachePlayerRank below moves CurrentRank on, so a later pass
-                // promotes again while the excess covers the next rank.
+                // required leaves 30. Only one rank is gained per call, even if the excess covers
+                // several.
                 if(_inc + 1 < Ranks.Count && SaveData.Instance.XP > Ranks[_inc + 1].RequiredXP)
                 {
                     SaveData.Instance.XP -= Ranks[_inc + 1].RequiredXP;
