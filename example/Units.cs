@@ -45,54 +45,6 @@ public static class Units
         }
     }
 
-    // Until the unit table is imported the game has no meta asset: the host then registers a small
-    // one of its own, so the scenes have characters. SaveData gets one entry per character.
-    public static List<GameMetaData> EnsureMeta()
-    {
-        if (WritingScriptableObject.Instance == null)
-        {
-            var asset = ScriptableObject.CreateInstance<WritingScriptableObject>();
-            asset.SetMeta(FallbackMeta());
-            Resources.Register(ReadDataFromJSON.Instance.DatabaseAssetName, asset);
-        }
-        List<GameMetaData> list = GameMeta.GetMetaList();
-        if (SaveData.Instance.CharacterIDs.Count != list.Count) GameMeta.InitializeMetaList();
-        Assign(list);
-        return list;
-    }
-
-    static List<GameMetaData> FallbackMeta()
-    {
-        var list = new List<GameMetaData>();
-        // ground units first, so the early levels' enemy forces (the first characters) fight on the ground
-        // name, army, class, health, damage, speed, attack range (squared distance), delay, coins, gems
-        Add(list, "Footman", ArmyType.Knights, CharacterTypes.Melee, 100, 25, 3, 4, 1, 50, 10);
-        Add(list, "Archer", ArmyType.Knights, CharacterTypes.Ranged, 60, 15, 3, 100, 1.5f, 80, 15);
-        Add(list, "Rider", ArmyType.Knights, CharacterTypes.Cavalry, 150, 30, 6, 4, 1, 120, 20);
-        Add(list, "Bomber", ArmyType.Orcs, CharacterTypes.Melee, 50, 60, 4, 9, 0.5f, 40, 10);
-        Add(list, "Shaman", ArmyType.Orcs, CharacterTypes.Ranged, 60, 10, 3, 100, 2, 90, 15);
-        Add(list, "Giant", ArmyType.Orcs, CharacterTypes.Heavy, 300, 40, 2, 6, 1.5f, 250, 30);
-        Add(list, "Catapult", ArmyType.Orcs, CharacterTypes.Special, 80, 30, 2, 144, 2.5f, 150, 25);
-        Add(list, "Skeleton", ArmyType.Skeletons, CharacterTypes.Melee, 70, 20, 3, 4, 1, 30, 10, 1);
-        Add(list, "Gryphon", ArmyType.Knights, CharacterTypes.Epic, 120, 20, 4, 36, 1, 200, 40);
-        Add(list, "Dragon", ArmyType.Orcs, CharacterTypes.Epic, 150, 20, 4, 49, 1, 300, 50);
-        Add(list, "Warship", ArmyType.Knights, CharacterTypes.Special, 200, 20, 2, 144, 2, 350, 60);
-        return list;
-    }
-
-    static void Add(List<GameMetaData> list, string name, ArmyType army, CharacterTypes type, int health, int damage,
-        float speed, float range, float delay, int coins, int gems, int levels = 4)
-    {
-        var data = new GameMetaData { CharacterName = name, Army = army, CharacterType = type,
-            CharacterAttributes = new List<CharacterAttribute>() };
-        // upgrade levels, each a fifth stronger and dearer than the one before
-        for (int l = 0; l < levels; l++)
-            data.CharacterAttributes.Add(new CharacterAttribute { UpgradeLevel = (UpgradeLevels)l, Health = health + health * l / 5,
-                Damage = damage + damage * l / 5, Speed = speed, AttackRange = range, AttackDelay = delay,
-                CoinsPrice = coins + coins * l / 5, GemsPrice = l == 0 ? 0 : gems * l });
-        list.Add(data);
-    }
-
     static GameObject Template(string name, Transform parent, params System.Type[] components)
     {
         var go = new GameObject(name);
@@ -165,7 +117,7 @@ public static class Units
         shaman.GetComponent<NPCBehaviourType>().RagDoll = ragdoll;
         NPCWeapon volley = shaman.GetComponent<NPCWeapon>();
         volley.Weapon = NPCWeapons.SEQUENCIAL;
-        volley.SequencialBulletPrefab = bolt;
+        volley.SequencialBulletPrefab = Bullet("VolleyBolt", NPCProjectileBullet.MissleType.Guided, false);
         volley.Sequencialspark = Template("Spark", null);
         volley.SequencialProjectileOrigin = new[] { -0.4f, 0, 0.4f }.Select(x => Child("Hand", shaman.transform, new Vector3(x, 1, 1.2f)).transform).ToArray();
         volley.SequencialSparkOrigin = volley.SequencialProjectileOrigin;
@@ -179,6 +131,7 @@ public static class Units
         wyvern.transform.SetParent(deck.transform, false);
         wyvern.GetComponent<NPCBehaviourType>().LandingPoint = deck.transform;
         wyvern.GetComponent<NPCBehaviour>().Health = 80;
+        wyvern.GetComponent<NPCBehaviour>().AttackRange = 100;   // squared reach, enough from its flying height
         wyvern.GetComponent<NPCMovement>().MoveSpeed = 4;
         var parking = deck.AddComponent<PlaneParking>();
         parking.PlaneToPark = wyvern.transform;

@@ -7,7 +7,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// A fresh world with a tiny meta asset of the test's own, registered as the unit table import would.
+// A fresh world with the imported unit table, or a tiny meta asset of the test's own registered as
+// the import would (with the example's placeholder art).
 static class TestWorld
 {
     public static void Fresh(params GameMetaData[] meta)
@@ -18,26 +19,21 @@ static class TestWorld
         typeof(GameManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         typeof(WritingScriptableObject).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         SaveData.Instance = new SaveData();
-        var asset = ScriptableObject.CreateInstance<WritingScriptableObject>();
-        asset.SetMeta(meta.ToList());
-        Resources.Register(ReadDataFromJSON.Instance.DatabaseAssetName, asset);
+        if (meta.Length > 0)
+        {
+            var asset = ScriptableObject.CreateInstance<WritingScriptableObject>();
+            asset.SetMeta(meta.ToList());
+            Resources.Register(ReadDataFromJSON.Instance.DatabaseAssetName, asset);
+            Units.Assign(asset.MetaData);
+        }
         GameMeta.InitializeMetaList();
     }
 
-    // a character with one attribute row per gem price (the first level costs no gems)
-    public static GameMetaData Unit(string name, ArmyType army, CharacterTypes type, int health, int damage, float range, int coins, params int[] gems)
+    // a character with one upgrade level
+    public static GameMetaData Unit(string name, ArmyType army, CharacterTypes type, int health, int damage, float range, int coins)
     {
-        var data = new GameMetaData { CharacterName = name, Army = army, CharacterType = type, CharacterAttributes = new List<CharacterAttribute>() };
-        foreach (int g in new[] { 0 }.Concat(gems))
-            data.CharacterAttributes.Add(new CharacterAttribute { Health = health, Damage = damage, Speed = 3, AttackRange = range, AttackDelay = 1, CoinsPrice = coins, GemsPrice = g });
-        return data;
-    }
-
-    public static GameMetaData[] Armies()
-    {
-        return new[] { Unit("Footman", ArmyType.Knights, CharacterTypes.Melee, 100, 25, 4, 50, 10, 20),
-            Unit("Archer", ArmyType.Knights, CharacterTypes.Ranged, 60, 15, 100, 80),
-            Unit("Giant", ArmyType.Orcs, CharacterTypes.Heavy, 300, 40, 6, 250, 30) };
+        var attributes = new CharacterAttribute { Health = health, Damage = damage, Speed = 3, AttackRange = range, AttackDelay = 1, CoinsPrice = coins };
+        return new GameMetaData { CharacterName = name, Army = army, CharacterType = type, CharacterAttributes = new List<CharacterAttribute> { attributes } };
     }
 
     public static void Load(string scene, bool sandbox, int level = 1)
@@ -58,7 +54,7 @@ public class PlacementTests
     [Fact]
     public void ArmyButtonsChooseArmiesButLockedOnesKeepTheOldChoice()
     {
-        TestWorld.Fresh(TestWorld.Armies());
+        TestWorld.Fresh();
         TestWorld.Load("ArmySelection", false);
         Program.Press("ArmyA1");
         Program.Press("ArmyA5");
@@ -76,27 +72,27 @@ public class PlacementTests
     [Fact]
     public void RosterShowsTheArmysUnitsAndSelectsOne()
     {
-        TestWorld.Fresh(TestWorld.Armies());
+        TestWorld.Fresh();
         TestWorld.Load("Battle", true);
         var rosterA = GameObject.Find("RosterA").GetComponentsInChildren<ShowImageOnButtons>();
-        Assert.Equal(new[] { "Footman", "Archer" }, rosterA.Select(b => b.Name.text));
-        Assert.Equal("80", rosterA[1].PriceTextBox.text);
+        Assert.Equal(new[] { "Footman", "Longbowman", "Knight", "Warship", "Gryphon" }, rosterA.Select(b => b.Name.text));
+        Assert.Equal("70", rosterA[1].PriceTextBox.text);
         Assert.Equal("60", rosterA[1].Health.text);
-        Program.Press("RosterA/Archer");
-        Assert.Equal("Archer", GameManager.Instance.MetaOfPlayer.CharacterName);
+        Program.Press("RosterA/Longbowman");
+        Assert.Equal("Longbowman", GameManager.Instance.MetaOfPlayer.CharacterName);
         Assert.Equal(NPCTeams.TeamA, GameManager.Instance.PlacingTeam);
-        Assert.Equal(new[] { false, true }, rosterA.Select(b => b.Highlighter.activeSelf));
+        Assert.Equal(new[] { false, true, false, false, false }, rosterA.Select(b => b.Highlighter.activeSelf));
         // the class buttons, joined by SetListener, show the stats and set the unit and price
-        Program.Press("ClassPanel/Giant");
-        Assert.Equal("40", TestWorld.Text("Canvas/Placement/ClassPanel/Damage"));
-        Assert.Equal(2, GameManager.Instance.characterId);
+        Program.Press("ClassPanel/Troll");
+        Assert.Equal("30", TestWorld.Text("Canvas/Placement/ClassPanel/Damage"));
+        Assert.Equal(5, GameManager.Instance.characterId);
         Assert.Equal(250, GameManager.Instance.PriceOfObjectToInstantiate);
     }
 
     [Fact]
     public void SandboxCellsTakeUnitsWithinTheLimitAndRemovalRefunds()
     {
-        TestWorld.Fresh(TestWorld.Armies());
+        TestWorld.Fresh();
         TestWorld.Load("Battle", true);
         NPCManager manager = NPCManager.Instance;
         Assert.Equal(24, manager.GridA.transform.childCount);
@@ -115,7 +111,7 @@ public class PlacementTests
         Assert.Equal("Footman", cell.GetObjectOccupied().name);
         Engine.Run(0.6f);
         Assert.False(manager.Play.interactable);
-        Program.Press("ClassPanel/Giant");
+        Program.Press("ClassPanel/Troll");
         TestWorld.Tap(-5, 8);
         Engine.Run(0.6f);
         Assert.True(manager.Play.interactable);
@@ -130,7 +126,7 @@ public class PlacementTests
     [Fact]
     public void LevelModeSpendsCashPlacesTheEnemyForceAndKeepsTeamBClosed()
     {
-        TestWorld.Fresh(TestWorld.Armies());
+        TestWorld.Fresh();
         TestWorld.Load("Battle", false, 1);
         var enemy = Object.FindObjectOfType<AutoLevelGeneration>();
         Transform teamB = GameObject.Find("TeamB Units").transform;
@@ -147,30 +143,30 @@ public class PlacementTests
         Assert.Equal(sum.ToString(), TestWorld.Text("TeamB_Price"));
         Assert.Equal("2/2", TestWorld.Text("TeamB_Members"));
 
-        Program.Press("ClassPanel/Archer");
+        Program.Press("ClassPanel/Longbowman");
         TestWorld.Tap(-18, 6);                        // team B's grid: closed in level mode
         Assert.Equal(2, teamB.childCount);
         for (int i = 0; i < 5; i++) TestWorld.Tap(-18 + 1.5f * i, -34);
         Transform teamA = GameObject.Find("TeamA Units").transform;
         Assert.Equal(4, teamA.childCount);             // the level's unit limit
-        Assert.Equal("80", TestWorld.Text("TeamA_Price"));
+        Assert.Equal("120", TestWorld.Text("TeamA_Price"));
         Assert.Equal("4/4", TestWorld.Text("TeamA_Members"));
         Program.Press("AddRemove");
         TestWorld.Tap(-18, -34);
-        Assert.Equal("160", TestWorld.Text("TeamA_Price"));
+        Assert.Equal("190", TestWorld.Text("TeamA_Price"));
         Program.Press("AddRemove");
-        Program.Press("ClassPanel/Giant");
-        TestWorld.Tap(-18, -34);                       // 250 coins needed, 160 left
+        Program.Press("ClassPanel/Troll");
+        TestWorld.Tap(-18, -34);                       // 250 coins needed, 190 left
         Assert.Equal(3, teamA.childCount);
     }
 
     [Fact]
     public void PlanePlacingNeedsTheSelectedTeamsGround()
     {
-        TestWorld.Fresh(TestWorld.Armies());
+        TestWorld.Fresh();
         TestWorld.Load("BattlePlane", true);
         Assert.Equal(20, GameObject.Find("Deployment").transform.childCount);
-        Program.Press("RosterB/Giant");
+        Program.Press("RosterB/Troll");
         TestWorld.Tap(-3, -12);                       // team A's ground
         Assert.Equal(0, GameObject.Find("TeamA Units").transform.childCount);
         TestWorld.Tap(-3, 10);
@@ -181,22 +177,22 @@ public class PlacementTests
     [Fact]
     public void UpgradesSpendGemsUpToMax()
     {
-        TestWorld.Fresh(TestWorld.Armies());
+        TestWorld.Fresh();
         SaveData.Instance.Gems = 25;
         TestWorld.Load("Upgrades", false);
         Text[] prices = GameObject.Find("Rows").GetComponentsInChildren<Text>().ToArray();
-        Assert.Equal(new[] { "10", "MAX", "30" }, prices.Select(t => t.text));
-        Assert.False(prices[1].GetComponentInParent<Button>().interactable);
+        Assert.Equal(new[] { "20", "25", "MAX" }, prices.Take(3).Select(t => t.text));
+        Assert.False(prices[2].GetComponentInParent<Button>().interactable);
         Program.Press("Upgrade#1");
         Assert.Equal(1, SaveData.Instance.CharacterIDs[0].UpgradeID);
-        Assert.Equal("15", TestWorld.Text("Gems"));
-        Assert.Equal("20", prices[0].text);
-        Program.Press("Upgrade#1");                   // 20 gems needed, 15 held
+        Assert.Equal("5", TestWorld.Text("Gems"));
+        Assert.Equal("40", prices[0].text);
+        Program.Press("Upgrade#1");                   // 40 gems needed, 5 held
         Assert.Equal(1, SaveData.Instance.CharacterIDs[0].UpgradeID);
-        Assert.Equal("15", TestWorld.Text("Gems"));
+        Assert.Equal("5", TestWorld.Text("Gems"));
         SaveData.Instance = new SaveData();
         GSF_SaveLoad.LoadProgress();
-        Assert.Equal(15, SaveData.Instance.Gems);
+        Assert.Equal(5, SaveData.Instance.Gems);
         Assert.Equal(1, SaveData.Instance.CharacterIDs[0].UpgradeID);
     }
 }

@@ -68,6 +68,6 @@ public class ProgressTests
         NewRun(folder);
         Assert.Equal(1000, SaveData.Instance.Coins);
         Assert.True(SaveData.Instance.Postprocessing);
-        Assert.Equal(12, SaveData.Instance.CharacterIDs.Count);
+        Assert.Equal(14, SaveData.Instance.CharacterIDs.Count);
     }
 }

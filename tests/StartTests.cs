@@ -40,7 +40,7 @@ public class StartTests
         Engine.Run(2.5f);
         Assert.True(GameManager.Instance.Initialized);
         Assert.Equal(1234, SaveData.Instance.Coins);
-        Assert.Equal(Enumerable.Range(0, 12), SaveData.Instance.CharacterIDs.Select(c => c.CharacterID));
+        Assert.Equal(Enumerable.Range(0, 14), SaveData.Instance.CharacterIDs.Select(c => c.CharacterID));
         Assert.Equal(2, SaveData.Instance.CharacterIDs[3].UpgradeID);
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
 
@@ -67,7 +67,7 @@ public class StartTests
         Assert.Equal(rows.Length, log.Split("Upgrade Level (").Length - 1);
         Assert.Contains("Health : <color=black>120</color>, Damage : <color=black>16</color>", log);
 
-        Assert.Equal(new[] { "Footman", "Longbowman", "Knight" }, Meta.Instance.Knights.Select(m => m.CharacterName));
+        Assert.Equal(new[] { "Footman", "Longbowman", "Knight", "Warship", "Gryphon" }, Meta.Instance.Knights.Select(m => m.CharacterName));
         Assert.Equal(3, Meta.Instance.Goblins.Count);
         Assert.Empty(Meta.Instance.Barbarians);
         Assert.Empty(Meta.Instance.Elves);
@@ -88,7 +88,7 @@ public class StartTests
         SaveData.Instance.CharacterIDs[9].UpgradeID = 3;
         Assert.False(GameMeta.IsUpgradeAvailable(9));
         Assert.False(GameMeta.IsUpgradeAvailable(2));
-        Assert.False(GameMeta.IsUpgradeAvailable(12));
+        Assert.False(GameMeta.IsUpgradeAvailable(14));
     }
 
     [Fact]
@@ -102,6 +102,6 @@ public class StartTests
 
         Assert.Same(asset, WritingScriptableObject.Instance);
         Assert.NotSame(before, GameMeta.GetMetaList());
-        Assert.Equal(12, GameMeta.GetMetaList().Count);
+        Assert.Equal(14, GameMeta.GetMetaList().Count);
     }
 }

@@ -18,7 +18,7 @@ public static partial class SceneBuilder
     static void BuildNpcBattle(NPCSpawner.PlacingType placing)
     {
         LayerMask.Names = NpcLayers;
-        List<GameMetaData> meta = Units.EnsureMeta();
+        List<GameMetaData> meta = GameMeta.GetMetaList();
         bool sandbox = GameManager.Instance.Sandbox;
         bool perCell = placing == NPCSpawner.PlacingType.PerCell;
         Random.InitState(GameManager.Instance.CurrentLevel);   // a level's enemy force is the same on every run

@@ -8,7 +8,6 @@ public static partial class SceneBuilder
     static void BuildMainMenu_Battle()
     {
         LayerMask.Names = NpcLayers;
-        Units.EnsureMeta();
         Camera cam = Camera.main ?? MakeCamera(new Vector3(0, 10, -10));
         // the menu camera can shake when the giant strikes
         if (CameraMovement.Instance == null)

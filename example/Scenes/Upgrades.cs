@@ -8,7 +8,6 @@ public static partial class SceneBuilder
 {
     static void BuildUpgrades()
     {
-        Units.EnsureMeta();
         MakeCamera(new Vector3(0, 10, -10));
         Transform canvas = MakeCanvas();
         GameObject assets = Make("ScenePrefabs");
