@@ -16,9 +16,7 @@ public class EngineJobsTests : IDisposable
 
     public EngineJobsTests()
     {
-        Engine.Reset();
-        SceneBuilder.Install();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        TestWorld.NewRun();
         Console.SetOut(log);
     }
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -14,10 +12,7 @@ public class GridBattleTests
     // A fresh world with a new player's progress and the main menu's MetaData holding its parsed tables.
     static void Fresh(bool sandbox, int army, int level = 1, int coins = 1000, Rank rank = Rank.Recruit, int xp = 0)
     {
-        Engine.Reset();
-        SceneBuilder.Install();
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "gridbattle-" + Guid.NewGuid());
-        typeof(GameManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        TestWorld.NewRun();
         SaveData.Instance = new SaveData { Coins = coins, CurrentRank = rank, XP = xp };
         UnityEngine.Random.InitState(7);
         GameManager.Instance.Sandbox = sandbox;

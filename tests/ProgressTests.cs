@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -9,11 +8,7 @@ public class ProgressTests
 {
     static void NewRun(string dataPath)
     {
-        Engine.Reset();
-        Application.persistentDataPath = dataPath;
-        typeof(GameManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        SaveData.Instance = new SaveData();
-        SceneBuilder.Install();
+        TestWorld.NewRun(dataPath);
         SceneManager.LoadScene(0);
         Engine.Run(2.5f);
     }

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using GameAnalyticsSDK.Wrapper;
 using GooglePlayGames;
@@ -11,9 +10,7 @@ public class ServicesTests
     // splash, then the MainMenu with its services, with or without a Play Games account
     static void StartAtMainMenu(string account)
     {
-        Engine.Reset();
-        SceneBuilder.Install();
-        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        TestWorld.NewRun();
         PlayGamesPlatform.SignedInAccount = account;
         PlayGamesPlatform.Requests.Clear();
         GA_Wrapper.Events.Clear();

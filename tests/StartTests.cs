@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -10,16 +9,6 @@ using Xunit;
 
 public class StartTests
 {
-    // a new run: empty world, the host's scenes and assets, a fresh data folder, no session
-    static void NewRun(string dataPath = null)
-    {
-        Engine.Reset();
-        Application.persistentDataPath = dataPath ?? Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        typeof(GameManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        SaveData.Instance = new SaveData();
-        SceneBuilder.Install();
-    }
-
     static string[] TableRows()
     {
         return File.ReadAllLines(Path.Combine(Resources.Root, "UnitTable.csv")).Skip(1).Where(l => l.Trim().Length > 0).ToArray();
@@ -28,7 +17,7 @@ public class StartTests
     [Fact]
     public void SplashLoadsProgressAndMetaOnceThenTheNextScene()
     {
-        NewRun();
+        TestWorld.NewRun();
         SaveData.Instance.Coins = 1234;
         SaveData.Instance.CharacterIDs.Add(new SavedCharacter { CharacterID = 3, UpgradeID = 2 });
         GSF_SaveLoad.SaveProgress();
@@ -55,7 +44,7 @@ public class StartTests
     [Fact]
     public void GameMetaDemoListsEveryCharacterAndMetaSplitsByArmy()
     {
-        NewRun();
+        TestWorld.NewRun();
         SceneManager.LoadScene("GameMetaDemo");
         Engine.Step();
         Engine.Step();
@@ -76,7 +65,7 @@ public class StartTests
     [Fact]
     public void CharacterMetaAndUpgradeAvailabilityFollowTheSavedUpgrade()
     {
-        NewRun();
+        TestWorld.NewRun();
         GameMeta.InitializeMetaList();
 
         // Goblin (id 9) has four upgrades, Knight (id 2) one
@@ -94,7 +83,7 @@ public class StartTests
     [Fact]
     public void ImportingAgainGivesTheLoadedAssetTheNewList()
     {
-        NewRun();
+        TestWorld.NewRun();
         WritingScriptableObject asset = WritingScriptableObject.Instance;
         var before = GameMeta.GetMetaList();
 
