@@ -69,13 +69,7 @@ namespace UnityEngine
             foreach (Transform ch in root.transform.children.ToArray()) if (ch.gameObject.selfActive) Activate(ch.gameObject);
         }
 
-        internal static void SetActiveTree(GameObject go, bool activating, bool effective)
-        {
-            if (!effective) return;
-            if (activating) { Activate(go); return; }
-            Deactivate(go);
-        }
-        static void Deactivate(GameObject go)
+        internal static void Deactivate(GameObject go)
         {
             if (!go.selfActive) return;
             foreach (Component c in go.components.ToArray())
@@ -96,7 +90,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { root = routine, owner = owner };
+            var c = new Coroutine { root = routine };
             if (routine == null) { c.done = true; return c; }
             c.stack.Push(routine);
             owner.coroutines.Add(c);
@@ -132,7 +126,6 @@ namespace UnityEngine
         // One frame: Start, FixedUpdate with physics, Update, invokes and coroutines, LateUpdate, destroys, scene loads.
         public static void Step()
         {
-            Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time = (float)(Time.clock += Time.deltaTime);
             Time.frameCount++;
@@ -399,7 +392,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale = 1;

@@ -99,10 +99,9 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (value == selfActive) return;
-            bool was = activeInHierarchy;
-            if (!value) Engine.SetActiveTree(this, false, was);
+            if (!value && activeInHierarchy) Engine.Deactivate(this);
             selfActive = value;
-            if (value) Engine.SetActiveTree(this, true, activeInHierarchy);
+            if (value) Engine.Activate(this);
         }
 
         internal void AddComponentInternal(Component c)
@@ -248,7 +247,6 @@ namespace UnityEngine
     {
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal IEnumerator root;
-        internal MonoBehaviour owner;
         internal float resumeAt = -1;
         internal int frame;
         internal Coroutine waitingFor;
