@@ -195,8 +195,7 @@ namespace UnityEngine
         static void Each(string message)
         {
             foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (mb.started && !mb.destroyed && mb.isActiveAndEnabled && Messages.Find(mb.GetType(), message, 0) != null)
-                    Messages.Call(mb, message, null);
+                if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Messages.Call(mb, message, null);
         }
 
         internal static void ScheduleDestroy(Object obj, float t)

@@ -286,12 +286,12 @@ namespace UnityEngine
     // Finds message methods by name at any access level, as the engine does.
     internal static class Messages
     {
-        static Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
+        static Dictionary<Tuple<Type, string, int>, MethodInfo> cache = new Dictionary<Tuple<Type, string, int>, MethodInfo>();
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         internal static MethodInfo Find(Type type, string name, int argCount)
         {
-            string key = type.FullName + ":" + name + ":" + argCount;
+            var key = Tuple.Create(type, name, argCount);
             MethodInfo m;
             if (cache.TryGetValue(key, out m)) return m;
             for (Type t = type; t != null && m == null; t = t.BaseType)
