@@ -187,8 +187,7 @@ namespace UnityEngine
                 string[] parts = name.Trim('/').Split('/');
                 foreach (GameObject root in Engine.AllObjects().Where(g => g.transform.parent == null && g.name == parts[0]))
                 {
-                    Transform t = root.transform.Find(string.Join("/", parts.Skip(1)));
-                    if (parts.Length == 1) t = root.transform;
+                    Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts.Skip(1)));
                     if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
                 }
                 return null;
@@ -299,7 +298,6 @@ namespace UnityEngine
             cache[key] = m;
             return m;
         }
-        internal static bool Has(Component c, string name) { return Find(c.GetType(), name, 0) != null || Find(c.GetType(), name, 1) != null; }
 
         // calls the method; a returned IEnumerator is started as a coroutine
         internal static bool Call(Component c, string name, object arg)
