@@ -228,8 +228,6 @@ namespace UnityEngine
                 }
             }
             var now = new HashSet<Tuple<Collider, Collider>>();
-            all = Colliders().ToArray();
-            bodies = all.Select(c => c.attachedRigidbody).ToArray();
             // only pairs with a body can touch
             for (int i = 0; i < all.Length; i++)
                 for (int j = 0; j < all.Length; j++)
