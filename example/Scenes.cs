@@ -52,6 +52,13 @@ public static partial class SceneBuilder
         if (onClick != null) b.onClick.AddListener(() => onClick());
         return b;
     }
+    // a UI text the host keeps showing a value read from the scene each frame
+    public static Text Readout(string name, Transform parent, Func<string> read)
+    {
+        Text t = MakeText(name, parent);
+        t.gameObject.AddComponent<ReadoutText>().Read = read;
+        return t;
+    }
     public static Transform MakeCanvas()
     {
         if (EventSystem.current == null) Make<EventSystem>("EventSystem");
@@ -64,4 +71,10 @@ public static partial class SceneBuilder
         cam.transform.position = position;
         return cam;
     }
+}
+
+public class ReadoutText : MonoBehaviour
+{
+    public Func<string> Read;
+    void LateUpdate() { GetComponent<Text>().text = Read(); }
 }

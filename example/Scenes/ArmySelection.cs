@@ -1,5 +1,5 @@
 // The army selection scene: a row of six army buttons per team on ArmySelectHighlighter, and the
-// ArmySelection class panels with their highlight. ArmyWatch is the host's readout.
+// ArmySelection class panels with their highlight. Watch is the host's readout.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -42,30 +42,16 @@ public static partial class SceneBuilder
             panel.SetActive(i == 0);
             MakeButton(classes[i] + "Tab", selection.transform, () => { selection.ShowClass(panel); selection.SwitchHighlighted(); });
         }
-        Make<ArmyWatch>("Watch", canvas);
-    }
-}
-
-// The host's readout: the chosen armies and where the markers are.
-public class ArmyWatch : MonoBehaviour
-{
-    Text armies, marks;
-
-    void Awake()
-    {
-        armies = SceneBuilder.MakeText("Armies", transform);
-        marks = SceneBuilder.MakeText("Markers", transform);
+        // the host's readout: the chosen armies and where the markers are
+        Transform watch = Make("Watch", canvas).transform;
+        Readout("Armies", watch, () => "ArmyA " + GameManager.Instance.ArmyA + ", ArmyB " + GameManager.Instance.ArmyB);
+        Readout("Markers", watch, () => "marker A on " + ParentName("MarkerA") + ", marker B on " + ParentName("MarkerB") + ", class highlight on " + ParentName("Highlight"));
     }
 
-    void LateUpdate()
-    {
-        armies.text = "ArmyA " + GameManager.Instance.ArmyA + ", ArmyB " + GameManager.Instance.ArmyB;
-        marks.text = "marker A on " + Parent("MarkerA") + ", marker B on " + Parent("MarkerB") + ", class highlight on " + Parent("Highlight");
-    }
-
-    static string Parent(string name)
+    static string ParentName(string name)
     {
         GameObject go = GameObject.Find(name);
         return go == null ? "-" : go.transform.parent.name;
     }
 }
+

@@ -96,21 +96,21 @@ public static partial class SceneBuilder
         });
         MakeButton("ClearBounds", canvas, () => bounds.Clear());
 
-        StatusLine(canvas, "Clock", () => "t = " + Time.time.ToString("F2", CultureInfo.InvariantCulture) + " s");
-        StatusLine(canvas, "DeadSoldier", () => soldier == null ? "destroyed" : "at " + soldier.transform.position);
-        StatusLine(canvas, "SmokePuff", () => puff == null ? "destroyed" : "smoking");
-        StatusLine(canvas, "Ragdoll", () => "at " + ragdoll.transform.position + ", push force " + (ragdollScript.force == null ? "removed" : "on")
+        Readout("ClockStatus", canvas, () => "t = " + Time.time.ToString("F2", CultureInfo.InvariantCulture) + " s");
+        Readout("DeadSoldierStatus", canvas, () => soldier == null ? "destroyed" : "at " + soldier.transform.position);
+        Readout("SmokePuffStatus", canvas, () => puff == null ? "destroyed" : "smoking");
+        Readout("RagdollStatus", canvas, () => "at " + ragdoll.transform.position + ", push force " + (ragdollScript.force == null ? "removed" : "on")
             + ", colliders on " + ragdoll.GetComponentsInChildren<Collider>().Count(c => c.enabled) + "/3");
-        StatusLine(canvas, "Turret", () => "at " + turret.transform.position + ", collider " + (turret.GetComponent<Collider>().enabled ? "on" : "off")
+        Readout("TurretStatus", canvas, () => "at " + turret.transform.position + ", collider " + (turret.GetComponent<Collider>().enabled ? "on" : "off")
             + ", gravity " + (turret.GetComponent<Rigidbody>().useGravity ? "on" : "off") + ", mass " + turret.GetComponent<Rigidbody>().mass.ToString(CultureInfo.InvariantCulture));
-        StatusLine(canvas, "Crate", () => crate == null ? "destroyed" : "standing");
-        StatusLine(canvas, "Beam", () => "trail " + beam.Trail.positions[0] + " -> " + beam.Trail.positions[1]);
-        StatusLine(canvas, "FireEffect", () => string.Join(", ", new[] { flames, sparks }.Select(p => p.name + " "
+        Readout("CrateStatus", canvas, () => crate == null ? "destroyed" : "standing");
+        Readout("BeamStatus", canvas, () => "trail " + beam.Trail.positions[0] + " -> " + beam.Trail.positions[1]);
+        Readout("FireEffectStatus", canvas, () => string.Join(", ", new[] { flames, sparks }.Select(p => p.name + " "
             + (p.colorOverLifetime.color == null ? "no colour" : p.colorOverLifetime.color.Start + " to " + p.colorOverLifetime.color.End))));
-        StatusLine(canvas, "Car", () => "centre of mass " + carScript.rb.centerOfMass + ", wheel colliders "
+        Readout("CarStatus", canvas, () => "centre of mass " + carScript.rb.centerOfMass + ", wheel colliders "
             + string.Join("/", car.GetComponentsInChildren<Transform>().Where(t => t.name.EndsWith("Wheel")).Select(t => t.GetComponents<WheelCollider>().Length))
             + (carScript.LeftFrontWheelCollider == null ? "" : ", fields set"));
-        StatusLine(canvas, "ActiveScene", () => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Readout("ActiveSceneStatus", canvas, () => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 
     static Transform CarWheel(string name, Transform car, float x, float z)

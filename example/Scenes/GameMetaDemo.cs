@@ -16,22 +16,9 @@ public static partial class SceneBuilder
         MakeButton("UpgradeAvailableButton", canvas, () => demo.IsUpgradeAvailable(0));
         MakeButton("CharacterMetaButton", canvas, () => demo.GetSpecificCharacterMeta(0));
         var meta = Make<Meta>("Meta");
-        var view = Make<MetaListsView>("ArmyLists", canvas);
-        view.Meta = meta;
-        view.Text = view.gameObject.AddComponent<Text>();
-    }
-}
-
-// what the player sees of Meta's army lists (nothing is rendered): the names in each
-class MetaListsView : MonoBehaviour
-{
-    public Meta Meta;
-    public Text Text;
-
-    void Update()
-    {
-        Text.text = "Knights: " + Names(Meta.Knights) + "; Orcs: " + Names(Meta.Orcs) + "; Skeletons: " + Names(Meta.Skeletons)
-            + "; Goblins: " + Names(Meta.Goblins) + "; Barbarians: " + Names(Meta.Barbarians) + "; Elves: " + Names(Meta.Elves);
+        // what the player sees of Meta's army lists (nothing is rendered): the names in each
+        Readout("ArmyLists", canvas, () => "Knights: " + Names(meta.Knights) + "; Orcs: " + Names(meta.Orcs) + "; Skeletons: " + Names(meta.Skeletons)
+            + "; Goblins: " + Names(meta.Goblins) + "; Barbarians: " + Names(meta.Barbarians) + "; Elves: " + Names(meta.Elves));
     }
 
     static string Names(List<GameMetaData> list) { return string.Join(", ", list.Select(m => m.CharacterName)); }

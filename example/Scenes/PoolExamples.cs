@@ -58,11 +58,11 @@ public static partial class SceneBuilder
 
         Transform canvas = MakeCanvas();
         MakeButton("StartDeleteAndCreate", canvas, () => deleteAndCreate.gameObject.SetActive(true));
-        StatusLine(canvas, "Pools", () => string.Join(", ", UnityEngine.Object.FindObjectsOfType<SpawnPool>().Select(p => p.poolName)));
+        Readout("PoolsStatus", canvas, () => string.Join(", ", UnityEngine.Object.FindObjectsOfType<SpawnPool>().Select(p => p.poolName)));
         foreach (SpawnPool pool in new[] { projectiles, particles, audio })
         {
             Transform holder = pool.transform;
-            StatusLine(canvas, pool.name, () => holder == null ? "destroyed" : string.Join(", ", holder.Cast<Transform>().Select(DescribePooled)));
+            Readout(pool.name + "Status", canvas, () => holder == null ? "destroyed" : string.Join(", ", holder.Cast<Transform>().Select(DescribePooled)));
         }
     }
 
@@ -80,16 +80,5 @@ public static partial class SceneBuilder
         AudioSource a = inst.GetComponent<AudioSource>();
         if (a != null) s += string.Format(System.Globalization.CultureInfo.InvariantCulture, " pitch {0:F2} {1}", a.pitch, a.isPlaying ? "playing" : "stopped");
         return s;
-    }
-
-    // a UI text (NAMEStatus) the host keeps showing a value read from the scene
-    static void StatusLine(Transform canvas, string name, Func<string> read)
-    {
-        MakeText(name + "Status", canvas).gameObject.AddComponent<StatusLineText>().Read = read;
-    }
-    public class StatusLineText : MonoBehaviour
-    {
-        public Func<string> Read;
-        void LateUpdate() { GetComponent<Text>().text = Read(); }
     }
 }

@@ -1,5 +1,5 @@
 // The upgrades scene: UpgradeCharacters builds a row per character from the row prefab, and
-// UpgradeLogic spends gems. UpgradeWatch is the host's readout of which character each row holds.
+// UpgradeLogic spends gems. Watch/Rows is the host's readout of which character each row holds.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -21,20 +21,8 @@ public static partial class SceneBuilder
         upgrades.offset = 60;
         upgrades.upgrade = upgrades.gameObject.AddComponent<UpgradeLogic>();
         upgrades.GemsText = MakeText("Gems", canvas);
-        Make<UpgradeWatch>("Watch", canvas);
-    }
-}
-
-public class UpgradeWatch : MonoBehaviour
-{
-    Text rows;
-
-    void Awake() { rows = SceneBuilder.MakeText("Rows", transform); }
-
-    void LateUpdate()
-    {
-        rows.text = string.Join("; ", FindObjectsOfType<UpgradeInfo>().Select((info, i) => "row " + (i + 1) + " "
+        Readout("Rows", Make("Watch", canvas).transform, () => string.Join("; ", Object.FindObjectsOfType<UpgradeInfo>().Select((info, i) => "row " + (i + 1) + " "
             + GameMeta.GetMetaList()[info.characterId].CharacterName + " level " + (SaveData.Instance.CharacterIDs[info.characterId].UpgradeID + 1)
-            + " of " + GameMeta.GetMetaList()[info.characterId].CharacterAttributes.Count));
+            + " of " + GameMeta.GetMetaList()[info.characterId].CharacterAttributes.Count)));
     }
 }
