@@ -72,6 +72,7 @@ public static class Program
         GameObject go = name.Contains("#") ? Nth(name) : GameObject.Find(name) ?? ByLabel(name);
         Button button = go == null ? null : go.GetComponent<Button>();
         if (button == null) { Console.WriteLine("no button " + name); return; }
+        if (!button.interactable || !button.isActiveAndEnabled) Console.WriteLine(name + " is not interactable");
         button.Press();
         IPointerDownHandler[] down = go.GetComponents<IPointerDownHandler>();
         foreach (IPointerDownHandler h in down) h.OnPointerDown(new PointerEventData());

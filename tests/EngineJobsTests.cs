@@ -55,8 +55,7 @@ public class EngineJobsTests : IDisposable
     [Fact]
     public void DeleteAndCreateInSameFrameKeepsTheNewPoolThenDestroyAllEndsEveryPool()
     {
-        Load("PoolExamples");
-        Program.Press("StartDeleteAndCreate");
+        Load("PoolDeleteAndCreate");
         Engine.Run(0.1f);
         SpawnPool first = PoolManager.Pools["Shapes"];
         Engine.Run(2);
@@ -66,11 +65,9 @@ public class EngineJobsTests : IDisposable
         Assert.Equal(2, Count("OnCreatedDelegateExample RunMe ran for pool Shapes"));
 
         Engine.Run(2);
+        // DestroyAll ended the pool, then the loop made a third
         Assert.Equal(new[] { "Shapes" }, UnityEngine.Object.FindObjectsOfType<SpawnPool>().Select(p => p.poolName));
-        Assert.Throws<KeyNotFoundException>(() => PoolManager.Pools["Projectiles"]);
-        Engine.Run(1);
-        // the particle spawner looks its pool up at every spawn, so its next one fails
-        Assert.Equal(1, Count("no pool named 'Projectiles' exists"));
+        Assert.Equal(3, Count("OnCreatedDelegateExample RunMe ran for pool Shapes"));
     }
 
     [Fact]

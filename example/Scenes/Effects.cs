@@ -90,6 +90,7 @@ public static partial class SceneBuilder
         {
             foreach (Collider c in new Collider[] { soldier.GetComponent<BoxCollider>(), trigger })
             {
+                if (c == null) continue;
                 Bounds b;
                 Debug.Log("Bounds of " + c.name + ": " + (bounds.GetRendererBoundsFromCollider(c, out b) ? b.ToString() : "no renderer"));
             }

@@ -1,7 +1,7 @@
 // Host-only scene "PoolExamples": the PoolManager example scripts on the objects they belong to. Pools:
 // "Projectiles" (sparks that despawn themselves), "Particles" (smoke for ParticleWaitTest), "Audio"
-// (shots and music), and the "Shapes" pool prefab that DeleteAndCreateInSameFrame creates and destroys
-// once the StartDeleteAndCreate button is pressed (its DestroyAll ends every other pool too).
+// (shots and music). Host-only scene "PoolDeleteAndCreate": DeleteAndCreateInSameFrame creating and
+// destroying "Shapes" pools, apart from the pools above, as its DestroyAll ends every pool.
 using System;
 using System.Linq;
 using PathologicalGames;
@@ -18,8 +18,6 @@ public static partial class SceneBuilder
         // prefabs, as assets: under an inactive holder they never wake, their clones do
         Transform prefabs = Make("Prefabs").transform;
         prefabs.gameObject.SetActive(false);
-        SpawnPool shapes = Make<SpawnPool>("Shapes", prefabs);
-        shapes.poolName = "Shapes";
         ParticleSystem spark = PoolPrefab<ParticleSystem>("Spark", prefabs);
         spark.duration = 4;
         spark.gameObject.AddComponent<DespawnItself>();
@@ -52,18 +50,29 @@ public static partial class SceneBuilder
         audioSpawner.prefab = shot;
         audioSpawner.musicPrefab = music;
 
-        var deleteAndCreate = Make<DeleteAndCreateInSameFrame>("DeleteAndCreateInSameFrame");
-        deleteAndCreate.poolPrefab = shapes;
-        deleteAndCreate.gameObject.SetActive(false);
-
         Transform canvas = MakeCanvas();
-        MakeButton("StartDeleteAndCreate", canvas, () => deleteAndCreate.gameObject.SetActive(true));
-        Readout("PoolsStatus", canvas, () => string.Join(", ", UnityEngine.Object.FindObjectsOfType<SpawnPool>().Select(p => p.poolName)));
+        PoolsStatus(canvas);
         foreach (SpawnPool pool in new[] { projectiles, particles, audio })
         {
             Transform holder = pool.transform;
             Readout(pool.name + "Status", canvas, () => holder == null ? "destroyed" : string.Join(", ", holder.Cast<Transform>().Select(DescribePooled)));
         }
+    }
+
+    static void BuildPoolDeleteAndCreate()
+    {
+        Make<OnCreatedDelegateExample>("OnCreatedDelegateExample");
+        Transform prefabs = Make("Prefabs").transform;
+        prefabs.gameObject.SetActive(false);
+        SpawnPool shapes = Make<SpawnPool>("Shapes", prefabs);
+        shapes.poolName = "Shapes";
+        Make<DeleteAndCreateInSameFrame>("DeleteAndCreateInSameFrame").poolPrefab = shapes;
+        PoolsStatus(MakeCanvas());
+    }
+
+    static void PoolsStatus(Transform canvas)
+    {
+        Readout("PoolsStatus", canvas, () => string.Join(", ", UnityEngine.Object.FindObjectsOfType<SpawnPool>().Select(p => p.poolName)));
     }
 
     // a pooled prefab that logs its spawns and despawns
