@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's physics (UnityEngine: Physics, Rigidbody, Collider and its shapes,
 // Collision, RaycastHit, LayerMask, ConstantForce). Plain: box and sphere shapes as world boxes/spheres,
-// gravity and velocity, a static collider holding dynamic bodies up, trigger and collision enter events.
+// gravity and velocity, a static collider holding dynamic bodies up, dynamic bodies pushed apart sideways,
+// trigger and collision enter events.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -238,12 +239,26 @@ namespace UnityEngine
                     var pair = Tuple.Create(a, b);
                     now.Add(pair);
                     if (!touching.Contains(pair)) pending.Add(pair);
+                    Separate(a, b, a.attachedRigidbody, b.attachedRigidbody);
                 }
             touching = now;
             foreach (var p in pending.ToArray()) Enter(p.Item1, p.Item2);
             pending.Clear();
         }
         static List<Tuple<Collider, Collider>> pending = new List<Tuple<Collider, Collider>>();
+
+        // two dynamic bodies' solid colliders do not share room: each moves half the way apart, sideways
+        // along the axis of least overlap, until they just touch
+        static void Separate(Collider a, Collider b, Rigidbody ra, Rigidbody rb)
+        {
+            if (a.isTrigger || b.isTrigger || ra == null || rb == null || ra.isKinematic || rb.isKinematic || !Overlap(a, b, 0)) return;
+            Bounds ba = a.bounds, bb = b.bounds;
+            Vector3 d = bb.center - ba.center;
+            float ox = ba.extents.x + bb.extents.x - Math.Abs(d.x), oz = ba.extents.z + bb.extents.z - Math.Abs(d.z);
+            Vector3 push = ox < oz ? new Vector3(d.x < 0 ? -ox : ox, 0, 0) : new Vector3(0, 0, d.z < 0 ? -oz : oz);
+            ra.transform.position -= push * 0.5f;
+            rb.transform.position += push * 0.5f;
+        }
 
         static void Enter(Collider a, Collider b)
         {

@@ -47,6 +47,27 @@ public class BattleTests
         Assert.Equal(m.TeamACount + "/2", TestWorld.Text("TroopsA"));
     }
 
+    // a sandbox battle of the imported table's units, one each side on the same line, played until a side is emptied
+    static NPCManager Fight(string a, string b, float x)
+    {
+        TestWorld.Fresh();
+        TestWorld.Load("Battle", true);
+        Place("A", a, x, -14);
+        Place("B", b, x, 14);
+        Engine.Run(0.6f);
+        Program.Press("Play");
+        NPCManager m = NPCManager.Instance;
+        for (int i = 0; i < 5000 && m.TeamACount > 0 && m.TeamBCount > 0; i++) Engine.Step();
+        return m;
+    }
+
+    [Fact]
+    public void KnightAndGoblinGiantMeetSideBySideAndTheBattleEnds()
+    {
+        NPCManager m = Fight("Knight", "Goblin Giant", -1);          // they stand side by side, not on one spot
+        Assert.True(m.TeamACount == 0 || m.TeamBCount == 0);
+    }
+
     [Fact]
     public void LevelBattleLostShowsTheLosePanel()
     {
