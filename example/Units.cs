@@ -10,6 +10,8 @@ public static class Units
     static GameObject holder;
     static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
     public static GameObject OffsetPoint;
+    // the projectiles' own layer, which the project's collision matrix keeps from colliding with itself
+    public const int ProjectileLayer = 12;
 
     // The prefab kind of a meta character: by its class, and for some classes by its army.
     public static string Kind(GameMetaData data)
@@ -63,6 +65,7 @@ public static class Units
     static GameObject Bullet(string name, NPCProjectileBullet.MissleType type, bool explosive, bool collider = true)
     {
         GameObject b = Template(name, null, typeof(Rigidbody));
+        b.layer = ProjectileLayer;
         if (collider) b.AddComponent<SphereCollider>().radius = 0.2f;
         b.GetComponent<Rigidbody>().useGravity = type == NPCProjectileBullet.MissleType.Trajectory;
         var p = b.AddComponent<NPCProjectileBullet>();
@@ -83,6 +86,7 @@ public static class Units
         holder.SetActive(false);
         Object.DontDestroyOnLoad(holder);
         prefabs.Clear();
+        Physics.IgnoreLayerCollision(ProjectileLayer, ProjectileLayer);
         OffsetPoint = Template("OffsetPoint", null, typeof(DestroyObject));
 
         GameObject arrow = Bullet("Arrow", NPCProjectileBullet.MissleType.Straight, false);

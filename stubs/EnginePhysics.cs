@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's physics (UnityEngine: Physics, Rigidbody, Collider and its shapes,
 // Collision, RaycastHit, LayerMask, ConstantForce). Plain: box and sphere shapes as world boxes/spheres,
 // gravity and velocity, a static collider holding dynamic bodies up, dynamic bodies pushed apart sideways,
-// trigger and collision enter events.
+// trigger and collision enter events, a layer collision matrix.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -122,6 +122,14 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         static HashSet<Tuple<Collider, Collider>> touching = new HashSet<Tuple<Collider, Collider>>();
         const float ContactSlop = 0.01f;
+        static int[] ignoredLayers = new int[32];   // per layer, the mask of layers it does not collide with
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            ignoredLayers[layer1] = ignore ? ignoredLayers[layer1] | 1 << layer2 : ignoredLayers[layer1] & ~(1 << layer2);
+            ignoredLayers[layer2] = ignore ? ignoredLayers[layer2] | 1 << layer1 : ignoredLayers[layer2] & ~(1 << layer1);
+        }
+        static bool Ignored(Collider a, Collider b) { return InMask(b, ignoredLayers[a.gameObject.layer]); }
 
         static IEnumerable<Collider> Colliders()
         {
@@ -220,7 +228,7 @@ namespace UnityEngine
                     for (int g = 0; g < all.Length; g++)
                     {
                         Collider ground = all[g];
-                        if (ground.isTrigger || bodies[g] != null || !Overlap(own, ground, 0)) continue;
+                        if (ground.isTrigger || bodies[g] != null || Ignored(own, ground) || !Overlap(own, ground, 0)) continue;
                         Bounds bo = own.bounds, bg = ground.bounds;
                         if (bo.center.y < bg.max.y || rb.velocity.y > 0) continue;
                         rb.transform.position += new Vector3(0, bg.max.y - bo.min.y, 0);
@@ -235,7 +243,7 @@ namespace UnityEngine
                 {
                     if (bodies[i] == null || i == j || (bodies[j] != null && j < i)) continue;
                     Collider a = all[Math.Min(i, j)], b = all[Math.Max(i, j)];
-                    if (bodies[i] == bodies[j] || !Overlap(a, b, ContactSlop)) continue;
+                    if (bodies[i] == bodies[j] || Ignored(a, b) || !Overlap(a, b, ContactSlop)) continue;
                     var pair = Tuple.Create(a, b);
                     now.Add(pair);
                     if (!touching.Contains(pair)) pending.Add(pair);

@@ -69,6 +69,13 @@ public class BattleTests
     }
 
     [Fact]
+    public void ArchersFacingEachOtherShootPastEachOthersArrowsAndTheBattleEnds()
+    {
+        NPCManager m = Fight("Longbowman", "Skeleton Archer", -3);   // same line, same moment: arrows pass
+        Assert.True(m.TeamACount == 0 || m.TeamBCount == 0);
+    }
+
+    [Fact]
     public void LevelBattleLostShowsTheLosePanel()
     {
         TestWorld.Fresh(Kinds());

@@ -9,8 +9,8 @@ using UnityEngine.UI;
 
 public static partial class SceneBuilder
 {
-    // the NPC scripts' layer table: TeamA and TeamB on 10 and 11, grid cells and ground planes on 9
-    static readonly string[] NpcLayers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "", "Grid", "TeamA", "TeamB" };
+    // the NPC scripts' layer table: TeamA and TeamB on 10 and 11, grid cells and ground planes on 9, projectiles on 12
+    static readonly string[] NpcLayers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "", "Grid", "TeamA", "TeamB", "Projectiles" };
 
     static void BuildBattle() { BuildNpcBattle(NPCSpawner.PlacingType.PerCell); }
     static void BuildBattlePlane() { BuildNpcBattle(NPCSpawner.PlacingType.OnePlane); }
