@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's physics (UnityEngine: Physics, Rigidbody, Collider and its shapes,
 // Collision, RaycastHit, LayerMask, ConstantForce). Plain: box and sphere shapes as world boxes/spheres,
-// gravity and velocity, a static collider holding dynamic bodies up, trigger and collision enter events.
+// gravity and velocity, a static collider holding dynamic bodies up, dynamic bodies pushed apart sideways,
+// trigger and collision enter events, a layer collision matrix.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -121,6 +122,14 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         static HashSet<Tuple<Collider, Collider>> touching = new HashSet<Tuple<Collider, Collider>>();
         const float ContactSlop = 0.01f;
+        static int[] ignoredLayers = new int[32];   // per layer, the mask of layers it does not collide with
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            ignoredLayers[layer1] = ignore ? ignoredLayers[layer1] | 1 << layer2 : ignoredLayers[layer1] & ~(1 << layer2);
+            ignoredLayers[layer2] = ignore ? ignoredLayers[layer2] | 1 << layer1 : ignoredLayers[layer2] & ~(1 << layer1);
+        }
+        static bool Ignored(Collider a, Collider b) { return InMask(b, ignoredLayers[a.gameObject.layer]); }
 
         static IEnumerable<Collider> Colliders()
         {
@@ -219,7 +228,7 @@ namespace UnityEngine
                     for (int g = 0; g < all.Length; g++)
                     {
                         Collider ground = all[g];
-                        if (ground.isTrigger || bodies[g] != null || !Overlap(own, ground, 0)) continue;
+                        if (ground.isTrigger || bodies[g] != null || Ignored(own, ground) || !Overlap(own, ground, 0)) continue;
                         Bounds bo = own.bounds, bg = ground.bounds;
                         if (bo.center.y < bg.max.y || rb.velocity.y > 0) continue;
                         rb.transform.position += new Vector3(0, bg.max.y - bo.min.y, 0);
@@ -234,16 +243,30 @@ namespace UnityEngine
                 {
                     if (bodies[i] == null || i == j || (bodies[j] != null && j < i)) continue;
                     Collider a = all[Math.Min(i, j)], b = all[Math.Max(i, j)];
-                    if (bodies[i] == bodies[j] || !Overlap(a, b, ContactSlop)) continue;
+                    if (bodies[i] == bodies[j] || Ignored(a, b) || !Overlap(a, b, ContactSlop)) continue;
                     var pair = Tuple.Create(a, b);
                     now.Add(pair);
                     if (!touching.Contains(pair)) pending.Add(pair);
+                    Separate(a, b, a.attachedRigidbody, b.attachedRigidbody);
                 }
             touching = now;
             foreach (var p in pending.ToArray()) Enter(p.Item1, p.Item2);
             pending.Clear();
         }
         static List<Tuple<Collider, Collider>> pending = new List<Tuple<Collider, Collider>>();
+
+        // two dynamic bodies' solid colliders do not share room: each moves half the way apart, sideways
+        // along the axis of least overlap, until they just touch
+        static void Separate(Collider a, Collider b, Rigidbody ra, Rigidbody rb)
+        {
+            if (a.isTrigger || b.isTrigger || ra == null || rb == null || ra.isKinematic || rb.isKinematic || !Overlap(a, b, 0)) return;
+            Bounds ba = a.bounds, bb = b.bounds;
+            Vector3 d = bb.center - ba.center;
+            float ox = ba.extents.x + bb.extents.x - Math.Abs(d.x), oz = ba.extents.z + bb.extents.z - Math.Abs(d.z);
+            Vector3 push = ox < oz ? new Vector3(d.x < 0 ? -ox : ox, 0, 0) : new Vector3(0, 0, d.z < 0 ? -oz : oz);
+            ra.transform.position -= push * 0.5f;
+            rb.transform.position += push * 0.5f;
+        }
 
         static void Enter(Collider a, Collider b)
         {
