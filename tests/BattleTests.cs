@@ -62,9 +62,10 @@ public class BattleTests
     }
 
     [Fact]
-    public void KnightAndGoblinGiantMeetSideBySideAndTheBattleEnds()
+    public void UnitsThatMeetStandSideBySideAndTheBattleEnds()
     {
-        NPCManager m = Fight("Knight", "Goblin Giant", -1);          // they stand side by side, not on one spot
+        // the Gryphon swoops onto the Goblin: they are pushed apart, not left on one spot where neither can strike
+        NPCManager m = Fight("Gryphon", "Goblin", -3);
         Assert.True(m.TeamACount == 0 || m.TeamBCount == 0);
     }
 
