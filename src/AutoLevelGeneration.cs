@@ -113,7 +113,7 @@ public class AutoLevelGeneration : MonoBehaviour {
                         val.CharacterId = MetaData;
                         val.UpgradeId = RandomNumberOfUpgradeNumber;
 
-                        val.Team = Team;
+                        foreach (NPCBehaviour npc in Obj.GetComponentsInChildren<NPCBehaviour>()) npc.Team = Team;
                     }
                     
                 }

@@ -1441,6 +1441,7 @@ public class NPCBehaviour : MonoBehaviour
     public void ChangeRetreatType()
     {
         NPC_BehaviourType.Tier = AirForceTier.StayInAir;
+        transform.SetParent(null);
         NPC_State.StopAllCoroutines();
         NPC_State.StartBattle();
     }

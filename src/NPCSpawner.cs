@@ -178,7 +178,7 @@ public class NPCSpawner: MonoBehaviour
                     UpdateGUI(TeamA_Price, TeamA_Members, GameManager.Instance.MetaOfPlayer, UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
                 }
 
-                Character.GetComponent<NPCBehaviour>().Team = NPCTeams.TeamA;
+                foreach (NPCBehaviour npc in Character.GetComponentsInChildren<NPCBehaviour>()) npc.Team = NPCTeams.TeamA;
 
                 AssignCharacterProperties(Character);
             }
@@ -208,7 +208,7 @@ public class NPCSpawner: MonoBehaviour
                 Character.transform.SetParent(TeamBObjects);
                 countB++;
                 UpdateGUI(TeamB_Price, TeamB_Members, GameManager.Instance.MetaOfPlayer, UpdateGUIType.Increment, GameManager.Instance.Sandbox);
-                Character.GetComponent<NPCBehaviour>().Team = NPCTeams.TeamB;
+                foreach (NPCBehaviour npc in Character.GetComponentsInChildren<NPCBehaviour>()) npc.Team = NPCTeams.TeamB;
 
                 AssignCharacterProperties(Character);
             }
@@ -310,7 +310,7 @@ public class NPCSpawner: MonoBehaviour
                     UpdateGUI(TeamA_Price, TeamA_Members, GameManager.Instance.MetaOfPlayer, UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
 
                 }
-                Character.GetComponent<NPCBehaviour>().Team = NPCTeams.TeamA;
+                foreach (NPCBehaviour npc in Character.GetComponentsInChildren<NPCBehaviour>()) npc.Team = NPCTeams.TeamA;
 
                 AssignCharacterProperties(Character);
             }
@@ -337,7 +337,7 @@ public class NPCSpawner: MonoBehaviour
                 Character.transform.SetParent(TeamBObjects);
                 countB++;
                 UpdateGUI(TeamB_Price, TeamB_Members, GameManager.Instance.MetaOfPlayer, UpdateGUIType.Increment, GameManager.Instance.Sandbox);
-                Character.GetComponent<NPCBehaviour>().Team = NPCTeams.TeamB;
+                foreach (NPCBehaviour npc in Character.GetComponentsInChildren<NPCBehaviour>()) npc.Team = NPCTeams.TeamB;
 
                 AssignCharacterProperties(Character);
             }

@@ -77,6 +77,26 @@ public class BattleTests
     }
 
     [Fact]
+    public void AWarshipsWyvernFightsForItsShipsSideAndOutlivesTheWreck()
+    {
+        TestWorld.Fresh();
+        GameManager.Instance.ArmyB = ArmyType.Knights;
+        TestWorld.Load("Battle", true);
+        NPCBehaviour wyvern = Place("B", "Warship", -1, 14);          // the last unit placed: the plane on the deck
+        NPCBehaviour ship = wyvern.transform.parent.parent.GetComponent<NPCBehaviour>();
+        Assert.Equal(NPCTeams.TeamB, wyvern.Team);
+        Place("A", "Longbowman", -1, -14);                           // its arrows never aim at a flyer
+        Engine.Run(0.6f);
+        Program.Press("Play");
+        Engine.Run(1);
+        ship.ReceiveDamage(100000);                                   // sinks; its Wyvern fights on alone
+        NPCManager m = NPCManager.Instance;
+        for (int i = 0; i < 5000 && m.TeamACount > 0 && m.TeamBCount > 0; i++) Engine.Step();
+        Assert.Equal(0, m.TeamACount);
+        Assert.True(wyvern != null && wyvern.Health > 0);
+    }
+
+    [Fact]
     public void LevelBattleLostShowsTheLosePanel()
     {
         TestWorld.Fresh(Kinds());
