@@ -168,21 +168,19 @@ public class BattleManager : MonoBehaviour
             {
                 minDistanceSqr = dSqrToTarget;
                 bestTarget = Targets[_inc];
-                
-                // Every closer candidate met during the scan gets this attacker registered, not
-                // only the one finally returned, so earlier candidates keep a registration until
-                // DecreaseAttacker removes it.
-                if (!Defender.AIAttackers.Contains(Attacker))
-                {
-                    Defender.CurrentAttackers += 1;
-                    Defender.AIAttackers.Add(Attacker);
-                }
 
                 // TargetAI ends as the last, nearest accepted defender, matching the returned
                 // Transform. With no candidate it is left unchanged and null is returned.
                 Attacker.TargetAI = Defender;
                 Defender = null;
             }
+        }
+
+        // Only the defender finally returned gets this attacker registered.
+        if (bestTarget != null && !Attacker.TargetAI.AIAttackers.Contains(Attacker))
+        {
+            Attacker.TargetAI.CurrentAttackers += 1;
+            Attacker.TargetAI.AIAttackers.Add(Attacker);
         }
         return bestTarget;
     }

@@ -213,6 +213,8 @@ public class GridBattleTests
         Assert.Same(nearest.transform, bm.FindNearestTarget(a.transform, Teams.TEAM_A, a));
         Assert.Same(nearest, a.TargetAI);
         Assert.Equal(1, nearest.CurrentAttackers);
+        // the farther ones passed on the way keep no registration
+        Assert.All(units.Where(u => u.Team == Teams.TEAM_B && u != nearest), u => Assert.Equal(0, u.CurrentAttackers));
         // a target at MaxAttackers is passed over
         nearest.CurrentAttackers = nearest.MaxAttackers;
         Assert.Same(next.transform, bm.FindNearestTarget(a.transform, Teams.TEAM_A, a));
