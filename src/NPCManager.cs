@@ -281,19 +281,17 @@ public class NPCManager : MonoBehaviour
                     if (distanceToOtherObj < distanceSqr && GetAttackersCount(AI) <= j && AI != null)
                     {
                         
-                            // The distance is recorded before the air/pistol test, so a skipped
-                            // air target still shrinks distanceSqr and blocks any farther target
-                            // in this pass; the break also ends scanning of the remaining targets
-                            // for this pass.
-                            distanceSqr = distanceToOtherObj;
+                            // An air target is skipped for a projectile attacker before its
+                            // distance is recorded, so farther ground targets stay in reach.
                             if(Targets_POI[i].AI.GetBehaviouType().Type == NPCTypes.AirWithContinueFire && Attacker_NPC.GetComponent<NPCWeapon>().Weapon == NPCWeapons.PROJECTILE)
                             {
-                               break;
+                               continue;
                             }
                             if (Targets_POI[i].AI.GetBehaviouType().Type == NPCTypes.AirWithStaticFire && Attacker_NPC.GetComponent<NPCWeapon>().Weapon == NPCWeapons.PROJECTILE)
                             {
-                                break;
+                                continue;
                             }
+                            distanceSqr = distanceToOtherObj;
 
                                 // Each closer hit calls AssignAttacker, so one search can assign
                                 // this attacker to several targets in turn before settling on the

@@ -208,9 +208,12 @@ public class NPCProjectileBullet : MonoBehaviour
                 Exploded = true;
 
             }
-            // An explosive hit also damages the collided unit directly, on top of the blast.
-            Col.gameObject.GetComponent<NPCBehaviour>().ReceiveDamage(BulletDamage);
-            DespawnObject(DestroyTime);
+            // An explosive hit also damages the collided unit directly, on top of the blast, which
+            // has already scheduled the despawn.
+            if (Col.gameObject.GetComponent<NPCBehaviour>())
+                Col.gameObject.GetComponent<NPCBehaviour>().ReceiveDamage(BulletDamage);
+            if (!isExplosive)
+                DespawnObject(DestroyTime);
         }else
         {
             DespawnObject(0);
@@ -234,6 +237,7 @@ public class NPCProjectileBullet : MonoBehaviour
         if (particle != null)
         {
             PathologicalGames.PoolManager.Pools["Projectiles"].Despawn(particle, 0.5f);
+            particle = null;
         }
     }
 }

@@ -173,8 +173,8 @@ public class BattleTests
         TestWorld.Fresh(Kinds());
         TestWorld.Load("Battle", true);
         NPCBehaviour archer = Place("A", "Archer", -5, -14);
+        NPCBehaviour gryphon = Place("A", "Gryphon", 5, -12);          // listed before the footman
         NPCBehaviour footman = Place("A", "Footman", 5, -14);
-        NPCBehaviour gryphon = Place("A", "Gryphon", 5, -12);
         NPCBehaviour near = Place("B", "Bomber", -5, 8);
         NPCBehaviour far = Place("B", "Catapult", 5, 14);
         Engine.Step();
@@ -210,6 +210,30 @@ public class BattleTests
         Assert.EndsWith("(DEAD)", gryphon.name);
         Assert.Null(gryphon.GetComponent<Rigidbody>());              // DeadAir takes the body's physics
         Assert.Equal(0, NPCManager.Instance.TeamACount + NPCManager.Instance.TeamBCount);
+    }
+
+    [Fact]
+    public void AShotHittingAPartOnItsTargetsLayerThatIsNoUnitEndsThere()
+    {
+        TestWorld.Fresh(Kinds());
+        TestWorld.Load("Battle", true);
+        Place("A", "Archer", -5, -14);
+        NPCBehaviour footman = Place("B", "Footman", -5, 8);
+        GameObject shield = SceneBuilder.Make("Shield", footman.transform, typeof(BoxCollider));
+        shield.layer = footman.gameObject.layer;
+        shield.transform.localPosition = new Vector3(0, 1, 1);
+        shield.transform.localScale = new Vector3(2, 2, 0.2f);
+        Engine.Run(0.6f);
+        Program.Press("Play");
+        Transform pool = PathologicalGames.PoolManager.Pools["Projectiles"].transform;
+        for (int i = 0; i < 3000 && pool.GetComponentsInChildren<NPCProjectileBullet>().Length == 0; i++) Engine.Step();
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        Engine.Run(0.5f);
+        System.Console.SetOut(console);
+        Assert.Equal(85, footman.Health);
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]
