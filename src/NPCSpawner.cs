@@ -346,6 +346,8 @@ public class NPCSpawner: MonoBehaviour
     }
     private void OnPlaneRemoval(RaycastHit hit)
     {
+        // The refund uses the removed unit's meta, as the cell removal does.
+        NPCBehaviour character = hit.transform.gameObject.GetComponent<NPCBehaviour>();
         if (GameManager.Instance.Sandbox)
         {
             // On the plane the hit collider is the unit itself, found by layer 10 for TeamA and 11
@@ -353,14 +355,13 @@ public class NPCSpawner: MonoBehaviour
             if (hit.collider.gameObject.layer == 10)
             {
                 countA--;
-                // The refund uses the currently selected unit's meta, not the removed unit's.
-                UpdateGUI(TeamA_Price, TeamA_Members, GameManager.Instance.MetaOfPlayer, UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
+                UpdateGUI(TeamA_Price, TeamA_Members, GameMeta.GetCharacterMeta(character.CharacterId, character.UpgradeId), UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
                 hit.transform.gameObject.GetComponent<NPCBehaviour>().RemoveNPC();
             }
             else if (hit.collider.gameObject.layer == 11)
             {
                 countB--;
-                UpdateGUI(TeamB_Price, TeamB_Members, GameManager.Instance.MetaOfPlayer, UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
+                UpdateGUI(TeamB_Price, TeamB_Members, GameMeta.GetCharacterMeta(character.CharacterId, character.UpgradeId), UpdateGUIType.Decrement, GameManager.Instance.Sandbox);
                 hit.transform.gameObject.GetComponent<NPCBehaviour>().RemoveNPC();
             }
         }   //Sandbox Removal
@@ -369,7 +370,7 @@ public class NPCSpawner: MonoBehaviour
             if (hit.collider.gameObject.layer == 10)
             {
                 countA--;
-                UpdateGUI(TeamA_Price, TeamA_Members, GameManager.Instance.MetaOfPlayer, UpdateGUIType.Increment, GameManager.Instance.Sandbox);
+                UpdateGUI(TeamA_Price, TeamA_Members, GameMeta.GetCharacterMeta(character.CharacterId, character.UpgradeId), UpdateGUIType.Increment, GameManager.Instance.Sandbox);
                 hit.transform.gameObject.GetComponent<NPCBehaviour>().RemoveNPC();
             }      //Removing the unit once checking its team
         }
@@ -451,7 +452,7 @@ public class NPCSpawner: MonoBehaviour
         }
     }
     /// <summary>
-    /// The sandbox branch overwrites the label just written, fixing the total at 120.
+    /// The sandbox branch writes the label again with the team's own total.
     /// </summary>
     private void UpdateGUI(Text Price, Text TeamMembers, UpdateGUIType GUIType)
     {
@@ -472,11 +473,11 @@ public class NPCSpawner: MonoBehaviour
         {
             if (GUIType == UpdateGUIType.Increment)
             {
-                TeamMembers.text = (TotalHired + 1) + "/ 120";
+                TeamMembers.text = (TotalHired + 1) + "/" + TotalMembers;
             }
             else if (GUIType == UpdateGUIType.Decrement)
             {
-                TeamMembers.text = (TotalHired - 1) + "/ 120";
+                TeamMembers.text = (TotalHired - 1) + "/" + TotalMembers;
             }
         }
     }
@@ -530,7 +531,7 @@ public class NPCSpawner: MonoBehaviour
         }
         else
         {
-            TeamMembers.text = totalTeam + "/120";
+            TeamMembers.text = totalTeam + "/" + sandboxNumberTeamB;
         }
     }
 

@@ -123,11 +123,18 @@ public class PlacementTests
         TestWorld.Load("BattlePlane", true);
         Assert.Equal(20, GameObject.Find("Deployment").transform.childCount);
         Program.Press("RosterB/Troll");
+        Program.Press("ClassPanel/Troll");
         TestWorld.Tap(-3, -12);                       // team A's ground
         Assert.Equal(0, GameObject.Find("TeamA Units").transform.childCount);
         TestWorld.Tap(-3, 10);
         Assert.True(Vector3.Distance(new Vector3(-3, 0, 10), GameObject.Find("TeamB Units").transform.GetChild(0).position) < 0.01f);
         Assert.Equal("250", TestWorld.Text("TeamB_Price"));
+        // removal takes off the removed unit's price, whichever unit is selected
+        Program.Press("RosterB/Grunt");
+        Program.Press("ClassPanel/Grunt");
+        Program.Press("AddRemove");
+        TestWorld.Tap(-3, 10);
+        Assert.Equal("0", TestWorld.Text("TeamB_Price"));
     }
 
     [Fact]
