@@ -181,7 +181,7 @@ public class AIBehaviour : MonoBehaviour
 
         StartCoroutine(FSM());
 
-        float StateDelay = Random.Range(0, 1);
+        float StateDelay = Random.Range(0, 1f);
 
         yield return new WaitForSeconds(StateDelay);
 
@@ -364,7 +364,7 @@ public class AIBehaviour : MonoBehaviour
             {
                 AIAttackers.RemoveAt(i);
                 CurrentAttackers--;
-                i = 0;
+                i = -1;
             }
         }
 
@@ -483,10 +483,13 @@ public class AIBehaviour : MonoBehaviour
             {
                 ChangeAIState(States.SEARCHING);
 
-                StopCoroutine(StartAttack());
+                isAttacking = false;
             }
 
             AttackersNullCheck();
+
+            // An ended attack stops this loop now, so the next attack starts a loop of its own.
+            if (!isAttacking) yield break;
 
             yield return new WaitForSeconds(AttackDelay);
         }

@@ -192,6 +192,8 @@ public class MatrixGrid : MonoBehaviour
         // (once); the one-second wait then delays the end screen.
         if ((team == Teams.TEAM_A ? TeamA : TeamB).Count != 0) yield break;
         yield return new WaitForSeconds(1.0f);
+        // A side emptied within that second, after the other, changes nothing.
+        if (StatusPanel.activeSelf) yield break;
         switch (team)
         {
             case Teams.TEAM_A:

@@ -221,6 +221,28 @@ public class GridBattleTests
         Assert.Same(next, a.TargetAI);
     }
 
+    // the unit's running coroutines of that method
+    static int Loops(MonoBehaviour b, string method)
+    {
+        var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        var list = (System.Collections.IEnumerable)typeof(MonoBehaviour).GetField("coroutines", flags).GetValue(b);
+        return list.Cast<object>().Count(c => !(bool)c.GetType().GetField("done", flags).GetValue(c)
+            && c.GetType().GetField("root", flags).GetValue(c).GetType().Name.Contains(method));
+    }
+
+    [Fact]
+    public void AnAttackLoopEndsWithItsTargetsDeath()
+    {
+        Fresh(true, 1);
+        List<CharactersMeta> knights = MetaData.Instance.Knights;
+        AIBehaviour[] units = Battle(new[] { Unit(knights, 0, 0, 0) }, new[] { Unit(knights, 0, 0, 4), Unit(knights, 0, 4, 4) });
+        AIBehaviour a = units.Single(u => u.Team == Teams.TEAM_A);
+        for (int i = 0; i < 3000 && Loops(a, "StartAttack") == 0; i++) Engine.Step();
+        a.TargetAI.ReceiveDamage(1000);
+        Engine.Run(a.MaxAttackDelay + 0.1f);
+        Assert.Equal(0, Loops(a, "StartAttack"));
+    }
+
     [Fact]
     public void TheBattleEndsOnceWhenASideIsEmptied()
     {
@@ -245,6 +267,18 @@ public class GridBattleTests
         Assert.Equal("DEFEAT", Text("Canvas/StatusPanel/Status"));
         Assert.Equal("Loose", GameManager.Instance.GameStatus);
         Assert.Equal(1000, SaveData.Instance.Coins);
+
+        // both sides emptied within the end screen's second: the side emptied first has lost
+        Fresh(false, 1);
+        knights = MetaData.Instance.Knights;
+        units = Battle(new[] { Unit(knights, 0, 0, 0) }, new[] { Unit(knights, 0, 0, 4) });
+        Engine.Run(3);
+        units.Single(u => u.Team == Teams.TEAM_A).ReceiveDamage(1000);
+        Engine.Run(0.5f);
+        units.Single(u => u.Team == Teams.TEAM_B).ReceiveDamage(1000);
+        Engine.Run(10);
+        Assert.Equal("DEFEAT", Text("Canvas/StatusPanel/Status"));
+        Assert.Equal("Loose", GameManager.Instance.GameStatus);
 
         // sandbox: the winner's colour, then back to placement after 3 s
         Fresh(true, 1);
