@@ -66,7 +66,7 @@ public class CameraMovement : MonoBehaviour
 
         if (shaketrue)
         {
-            // Jitters around the position recorded at the end of the previous frame.
+            // Jitters around the position recorded before the shake began.
             if (shakeDuration > 0)
             {
                 transform.localPosition = originalPos + Random.insideUnitSphere * shakeAmount;
@@ -94,8 +94,9 @@ public class CameraMovement : MonoBehaviour
         LookY = Mathf.Lerp(LookY, tempLookY, DampTime * Time.deltaTime);
             MoveCamera(MoveX, MoveY); // translate camera
             RotateCamera(LookX, LookY); // rotate camera
-            // Recorded after movement, so a shake centres on where the camera currently is.
-            originalPos = Self.localPosition;
+            // Recorded after movement while not shaking, so a shake centres on where the camera was.
+            if (!shaketrue)
+                originalPos = Self.localPosition;
     }
 
     // Translate camera

@@ -162,9 +162,13 @@ public class BattleTests
         Assert.Null(GameObject.Find("Pause"));
         Program.Press("Resume");
         Assert.NotNull(GameObject.Find("Pause"));
+        Vector3 before = cam.position;
+        CameraMovement.Instance.shakeDuration = 0.5f;
         CameraMovement.Instance.CameraShake();
         Engine.Step();
-        Assert.True(Vector3.Distance(new Vector3(0, 20, -25), cam.position) > 0);
+        Assert.True(Vector3.Distance(before, cam.position) > 0);
+        Engine.Run(1);                                                 // back where it was
+        Assert.Equal(before, cam.position);
     }
 
     [Fact]
