@@ -55,7 +55,9 @@ public class ProjectileBullet : MonoBehaviour
 
         Vector3 HitPoint = Self.position;
 
-        Collider[] Cols = Physics.OverlapSphere(HitPoint, ExplosionRadius, LayerIndex);
+        // LayerIndex is the target's layer number, as OnTriggerEnter compares it; the overlap
+        // takes its mask.
+        Collider[] Cols = Physics.OverlapSphere(HitPoint, ExplosionRadius, 1 << LayerIndex);
 
         for (int i = 0; i < Cols.Length; i++)
         {
@@ -90,8 +92,10 @@ public class ProjectileBullet : MonoBehaviour
             ActivateExplosion();
             DespawnObject(DestroyTime);
         }
-
-        DespawnObject(DestroyTime);
+        else
+        {
+            DespawnObject(DestroyTime);
+        }
     }
 
     /// <summary>

@@ -31,8 +31,8 @@ public class ProjectileWeapon : MonoBehaviour {
 
         TempBullet.BulletDamage = WeaponDamage;
         TempBullet.CollisionMask = CollisionMask;
-        // A plain hit compares the collider's layer number; an explosion's overlap takes the mask.
-        TempBullet.LayerIndex = TempBullet.isExplosive ? LayerIndex : LayerMask.NameToLayer(CollisionMask);
+        // The bullet takes the target's layer number.
+        TempBullet.LayerIndex = LayerMask.NameToLayer(CollisionMask);
         Bullet.GetComponent<Rigidbody>().AddForce(WeaponOrigin.forward * BulletForce, ForceMode.Impulse);
     }
 

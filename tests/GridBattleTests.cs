@@ -221,6 +221,22 @@ public class GridBattleTests
         Assert.Same(next, a.TargetAI);
     }
 
+    [Fact]
+    public void AStoneBlastHitsEveryEnemyAroundIt()
+    {
+        Fresh(true, 2);
+        List<CharactersMeta> skeletons = MetaData.Instance.Skeletons;
+        AIBehaviour[] units = Battle(new[] { Unit(skeletons, 2, 0, 0) }, new[] { Unit(skeletons, 0, 0, 4), Unit(skeletons, 0, 1, 4) });
+        AIBehaviour[] enemies = units.Where(u => u.Team == Teams.TEAM_B).ToArray();
+        GameObject stone = units.Single(u => u.Team == Teams.TEAM_A).GetComponent<AIWeapon>().BulletPrefab;
+        Vector3 between = (enemies[0].transform.position + enemies[1].transform.position) / 2;
+        Transform shot = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(stone, between + Vector3.up * 3, Quaternion.identity);
+        shot.GetComponent<ProjectileBullet>().LayerIndex = LayerMask.NameToLayer("TeamB");
+        shot.GetComponent<ProjectileBullet>().BulletDamage = 30;
+        Engine.Run(1);
+        Assert.All(enemies, e => Assert.Equal(skeletons[0].HP - 30, e.HP));
+    }
+
     // the unit's running coroutines of that method
     static int Loops(MonoBehaviour b, string method)
     {
