@@ -83,6 +83,9 @@ public class MetaData : MonoBehaviour
         };
     }
 
+    // The reminder scheduled last, replaced by the next one
+    private string ReminderID;
+
     private void OnApplicationPause(bool pauseState)
     {
         if (pauseState)
@@ -92,7 +95,8 @@ public class MetaData : MonoBehaviour
             CrossPlatformNotification _notification = CreateNotification((6*60*60), eNotificationRepeatInterval.NONE);
 
             // Schedule notification
-            NPBinding.NotificationService.ScheduleLocalNotification(_notification); 
+            if (ReminderID != null) NPBinding.NotificationService.CancelLocalNotification(ReminderID);
+            ReminderID = NPBinding.NotificationService.ScheduleLocalNotification(_notification); 
         }
     }
 
@@ -102,7 +106,8 @@ public class MetaData : MonoBehaviour
         CrossPlatformNotification _notification = CreateNotification((6 * 60 * 60), eNotificationRepeatInterval.NONE);
 
         // Schedule notification
-        NPBinding.NotificationService.ScheduleLocalNotification(_notification);
+        if (ReminderID != null) NPBinding.NotificationService.CancelLocalNotification(ReminderID);
+        ReminderID = NPBinding.NotificationService.ScheduleLocalNotification(_notification);
     }
 
     void Awake()

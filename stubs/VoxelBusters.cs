@@ -1,6 +1,6 @@
 // Stand-in for the VoxelBusters Native Plugins notification service: records each local
 // notification it is asked to schedule (NotificationService.Scheduled) and prints its fire date,
-// body and repeat interval; nothing reaches the device.
+// body and repeat interval, and drops one that is cancelled; nothing reaches the device.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -44,17 +44,26 @@ namespace VoxelBusters.NativePlugins
 
     public class NotificationService
     {
-        // Host API: every notification scheduled, oldest first.
+        // Host API: every notification scheduled and not cancelled, oldest first.
         public readonly List<CrossPlatformNotification> Scheduled = new List<CrossPlatformNotification>();
+        private readonly Dictionary<string, CrossPlatformNotification> ids = new Dictionary<string, CrossPlatformNotification>();
 
         // Returns the new notification's id.
         public string ScheduleLocalNotification(CrossPlatformNotification notification)
         {
             Scheduled.Add(notification);
-            string id = "local-" + Scheduled.Count;
+            string id = "local-" + (ids.Count + 1);
+            ids[id] = notification;
             Debug.Log("[Notifications] Scheduled " + id + ": fire date " + notification.FireDate.ToString("yyyy-MM-dd HH:mm:ss")
                 + ", body \"" + notification.AlertBody + "\", repeat " + notification.RepeatInterval);
             return id;
+        }
+
+        public void CancelLocalNotification(string notificationID)
+        {
+            CrossPlatformNotification notification;
+            if (ids.TryGetValue(notificationID, out notification) && Scheduled.Remove(notification))
+                Debug.Log("[Notifications] Cancelled " + notificationID);
         }
     }
 

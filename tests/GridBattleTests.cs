@@ -109,8 +109,10 @@ public class GridBattleTests
         Engine.Pause(true);
         Engine.Pause(false);
         Assert.Equal(before + 1, scheduled.Count);
+        // each pause or quit replaces the reminder before it
+        Engine.Pause(true);
         Engine.Quit();
-        Assert.Equal(before + 2, scheduled.Count);
+        Assert.Equal(before + 1, scheduled.Count);
         CrossPlatformNotification last = scheduled.Last();
         Assert.InRange((last.FireDate - DateTime.Now).TotalMinutes, 359, 360);
         Assert.Equal("Hey Warlord ! Your army needs you !", last.AlertBody);
