@@ -153,6 +153,7 @@ public class GPG_Manager : MonoBehaviour
 	public void OnLogOut()
 	{
 		(Social.Active as PlayGamesPlatform).SignOut();
+		isLoggedIn = false;
 	}
 
 	#endregion

@@ -22,10 +22,12 @@ public class GridGeneration : MonoBehaviour {
         float CellSumRows = 0;
         float CellSumColumn;
 
-        for (float i = 0, row = 0; i < Rows*CellOffset; i+=CellOffset, row++)
+        // Counted by row and column, as a running sum of a fractional offset can fall short of
+        // the limit.
+        for (float i = 0, row = 0; row < Rows; i+=CellOffset, row++)
         {
             CellSumColumn = 0;
-            for (float j = 0, column = 0; j < Columns*CellOffset; j+=CellOffset, column++)
+            for (float j = 0, column = 0; column < Columns; j+=CellOffset, column++)
             {
                 GameObject main = Instantiate(Cell, Vector3.zero, ParentObj.rotation) as GameObject;
                 main.tag = ParentObj.tag;

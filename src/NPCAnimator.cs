@@ -22,10 +22,10 @@ public class NPCAnimator : MonoBehaviour {
 		//if there is an animator attached
 		if (Anim != null) {
 			//damage and death are played as triggers
-			if (CurrentState.Equals("Damage")) {
-				Anim.SetTrigger("Damage");
-			} else if (CurrentState.Equals("Death")) {
-				Anim.SetTrigger("Death");
+			if (CurrentState.Equals(DamageState)) {
+				Anim.SetTrigger(DamageState);
+			} else if (CurrentState.Equals(DeathState)) {
+				Anim.SetTrigger(DeathState);
 				//else play other behaviour animations
 			}else {
 				// Only layer 0 is checked. Skipping Play when already in the state stops the clip

@@ -148,8 +148,9 @@ public class NPCBehaviour : MonoBehaviour
         for (int i = 0; i < Levels.Length; i++)
         {
             // Every entry in Levels must be named with a plain integer, because int.Parse throws
-            // on anything else. The entry whose name equals UpgradeId is the one that is kept.
-            if (UpgradeId != int.Parse(Levels[i].name))
+            // on anything else. The entry whose name equals UpgradeId is the one that is kept, and
+            // an empty slot is passed over.
+            if (Levels[i] != null && UpgradeId != int.Parse(Levels[i].name))
             {
                 if (Levels[i] != null)
                 {
@@ -166,7 +167,7 @@ public class NPCBehaviour : MonoBehaviour
     {
         for (int i = 0; i < Levels.Length; i++)
         {
-            if (UpgradeId != int.Parse(Levels[i].name))
+            if (Levels[i] != null && UpgradeId != int.Parse(Levels[i].name))
             {
                 if (Levels[i] != null)
                 {
@@ -1708,7 +1709,8 @@ public class NPCBehaviour : MonoBehaviour
     
     public void RemoveAttacker(NPCBehaviour Attacker)
     {
-        for (int i = 0; i < NPCAttackers.Count; i++)
+        // Backwards, so removing an entry skips none after it.
+        for (int i = NPCAttackers.Count - 1; i >= 0; i--)
         {
             // Matches by reference through Equals. An entry whose AI has been destroyed will not
             // match any live attacker.

@@ -39,7 +39,7 @@ public class PlacementCamera : MonoBehaviour
 
 
     public float startDelay = 1;
-    float yVelocity;
+    float yVelocity, xVelocity;
     Camera Cam;
     bool showjoystick;
     public float yVal;
@@ -128,7 +128,7 @@ public class PlacementCamera : MonoBehaviour
             // camera at y 30, the stick moves three times faster.
             tempMoveX = CnInputManager.GetAxis("Vertical") * MoveSpeed * (yVal / yMinLimit);
             tempMoveY = CnInputManager.GetAxis("Horizontal") * MoveSpeed * (yVal / yMinLimit);
-            MoveX = Mathf.SmoothDamp(MoveX, -tempMoveX, ref yVelocity, DampTime * Time.deltaTime);
+            MoveX = Mathf.SmoothDamp(MoveX, -tempMoveX, ref xVelocity, DampTime * Time.deltaTime);
             MoveY = Mathf.SmoothDamp(MoveY, -tempMoveY, ref yVelocity, DampTime * Time.deltaTime);
             // Arguments are swapped: pushing right moves toward −x and pushing up toward +z.
             MoveCamera(MoveY, MoveX);

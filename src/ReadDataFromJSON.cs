@@ -38,7 +38,9 @@ public class ReadDataFromJSON : MonoBehaviour
     {
         get
         {
-            if (instance == null)
+            // A MonoBehaviour made with new has no engine object and compares equal to null, so
+            // only the reference itself is checked.
+            if (ReferenceEquals(instance, null))
             {
                 instance = new ReadDataFromJSON();
             }
