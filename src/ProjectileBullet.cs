@@ -79,7 +79,9 @@ public class ProjectileBullet : MonoBehaviour
         }
         else if(Col.gameObject.layer == LayerIndex)
         {
-            Col.GetComponent<AIBehaviour>().ReceiveDamage(BulletDamage);
+            // A part on the target's layer that is no unit takes no damage.
+            if (Col.GetComponent<AIBehaviour>())
+                Col.GetComponent<AIBehaviour>().ReceiveDamage(BulletDamage);
             DespawnObject(DestroyTime);
         }
     }

@@ -224,7 +224,7 @@ public class GridBattleTests
     }
 
     [Fact]
-    public void AStoneBlastHitsEveryEnemyAroundIt()
+    public void ShotsDamageOnlyTheUnitsOnTheirTargetsLayer()
     {
         Fresh(true, 2);
         List<CharactersMeta> skeletons = MetaData.Instance.Skeletons;
@@ -237,6 +237,19 @@ public class GridBattleTests
         shot.GetComponent<ProjectileBullet>().BulletDamage = 30;
         Engine.Run(1);
         Assert.All(enemies, e => Assert.Equal(skeletons[0].HP - 30, e.HP));
+
+        // an arrow meeting a part on that layer that is no unit passes it by
+        GameObject crate = SceneBuilder.Make("Crate", null, typeof(BoxCollider));
+        crate.layer = LayerMask.NameToLayer("TeamB");
+        GameObject arrow = MetaData.Instance.Skeletons[1].Prefab.GetComponent<AIWeapon>().BulletPrefab;
+        shot = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(arrow, crate.transform.position, Quaternion.identity);
+        shot.GetComponent<ProjectileBullet>().LayerIndex = crate.layer;
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(log);
+        Engine.Step();
+        Console.SetOut(console);
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     // the unit's running coroutines of that method
