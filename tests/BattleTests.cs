@@ -231,13 +231,8 @@ public class BattleTests
         Program.Press("Play");
         Transform pool = PathologicalGames.PoolManager.Pools["Projectiles"].transform;
         for (int i = 0; i < 3000 && pool.GetComponentsInChildren<NPCProjectileBullet>().Length == 0; i++) Engine.Step();
-        var log = new System.IO.StringWriter();
-        System.IO.TextWriter console = System.Console.Out;
-        System.Console.SetOut(log);
-        Engine.Run(0.5f);
-        System.Console.SetOut(console);
+        Assert.DoesNotContain("Exception", TestWorld.Logged(() => Engine.Run(0.5f)));
         Assert.Equal(85, footman.Health);
-        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]

@@ -244,12 +244,7 @@ public class GridBattleTests
         GameObject arrow = MetaData.Instance.Skeletons[1].Prefab.GetComponent<AIWeapon>().BulletPrefab;
         shot = PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(arrow, crate.transform.position, Quaternion.identity);
         shot.GetComponent<ProjectileBullet>().LayerIndex = crate.layer;
-        var log = new System.IO.StringWriter();
-        System.IO.TextWriter console = Console.Out;
-        Console.SetOut(log);
-        Engine.Step();
-        Console.SetOut(console);
-        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.DoesNotContain("Exception", TestWorld.Logged(Engine.Step));
     }
 
     // the unit's running coroutines of that method

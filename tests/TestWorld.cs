@@ -50,6 +50,16 @@ static class TestWorld
         Engine.Step();
     }
 
+    // what is printed while the action runs (the engine's log included)
+    public static string Logged(System.Action run)
+    {
+        var log = new StringWriter();
+        TextWriter console = System.Console.Out;
+        System.Console.SetOut(log);
+        try { run(); } finally { System.Console.SetOut(console); }
+        return log.ToString();
+    }
+
     public static string Text(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
     public static void Tap(float x, float z) { Program.Tap(new[] { x, z }); }
 }
