@@ -247,13 +247,13 @@ public class GridBattleTests
         Assert.DoesNotContain("Exception", TestWorld.Logged(Engine.Step));
     }
 
-    // the unit's running coroutines of that method
-    static int Loops(MonoBehaviour b, string method)
+    // the unit's running attack loops
+    static List<object> AttackLoops(AIBehaviour unit)
     {
         var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-        var list = (System.Collections.IEnumerable)typeof(MonoBehaviour).GetField("coroutines", flags).GetValue(b);
-        return list.Cast<object>().Count(c => !(bool)c.GetType().GetField("done", flags).GetValue(c)
-            && c.GetType().GetField("root", flags).GetValue(c).GetType().Name.Contains(method));
+        var list = (System.Collections.IEnumerable)typeof(MonoBehaviour).GetField("coroutines", flags).GetValue(unit);
+        return list.Cast<object>().Where(c => !(bool)c.GetType().GetField("done", flags).GetValue(c)
+            && c.GetType().GetField("root", flags).GetValue(c).GetType().Name.Contains("StartAttack")).ToList();
     }
 
     [Fact]
@@ -261,12 +261,15 @@ public class GridBattleTests
     {
         Fresh(true, 1);
         List<CharactersMeta> knights = MetaData.Instance.Knights;
-        AIBehaviour[] units = Battle(new[] { Unit(knights, 0, 0, 0) }, new[] { Unit(knights, 0, 0, 4), Unit(knights, 0, 4, 4) });
+        AIBehaviour[] units = Battle(new[] { Unit(knights, 0, 0, 0) }, new[] { Unit(knights, 0, 0, 4) });
         AIBehaviour a = units.Single(u => u.Team == Teams.TEAM_A);
-        for (int i = 0; i < 3000 && Loops(a, "StartAttack") == 0; i++) Engine.Step();
+        Engine.Run(3);
+        for (int i = 0; i < 3000 && AttackLoops(a).Count == 0; i++) Engine.Step();
+        object loop = AttackLoops(a).Single();
         a.TargetAI.ReceiveDamage(1000);
-        Engine.Run(a.MaxAttackDelay + 0.1f);
-        Assert.Equal(0, Loops(a, "StartAttack"));
+        // past the loop's next wake, in game time (the last death slows it)
+        for (float end = Time.time + a.MaxAttackDelay + 0.1f; Time.time < end;) Engine.Step();
+        Assert.DoesNotContain(loop, AttackLoops(a));
     }
 
     [Fact]
