@@ -20,13 +20,13 @@ public class AutoLevelGeneration : MonoBehaviour {
     }
 
     public List<Levels> Level = new List<Levels>();
-    List<int> number = new List<int>();
+    List<int> usedCells = new List<int>();
     List<int> MetaNumber = new List<int>();
 
     public Vector2 MinX;
     public Vector2 MinY;
 
-    public NPCTeams Team = new NPCTeams(); 
+    public NPCTeams Team = NPCTeams.TeamA; 
     public GameObject Grid;
     public Transform OponentTeamNPCGameObject;
     private GameObject Obj;
@@ -44,20 +44,20 @@ public class AutoLevelGeneration : MonoBehaviour {
         if (!GameManager.Instance.Sandbox)
         {
             int Count = Grid.transform.childCount;
-            int Tmp = 0;
+            int childIndex = 0;
             for (int i = 0; i < 24; i++)
             {
                 for (int j = 0; j < 18; j++)
                 {
-                    Childs[i, j] = Grid.transform.GetChild(Tmp).gameObject;
+                    Childs[i, j] = Grid.transform.GetChild(childIndex).gameObject;
                     // MinX and MinY hold inclusive min/max cell bounds; for example MinX (0,5)
                     // with MinY (0,8) allows 6 x 9 = 54 cells.
                     if (i >= MinX.x && i <= MinX.y && j >= MinY.x && j <= MinY.y)
                     {
-                        LimitData.Add(Tmp);
+                        LimitData.Add(childIndex);
 
                     }
-                    Tmp++;
+                    childIndex++;
                 }
             }
             
@@ -65,7 +65,7 @@ public class AutoLevelGeneration : MonoBehaviour {
             int n = 0;
 
             //To Keep Track Of number of units to place,
-            int TmpNumber = Level[GameManager.Instance.CurrentLevel - 1].numberOfNPC;
+            int numberToPlace = Level[GameManager.Instance.CurrentLevel - 1].numberOfNPC;
 
             //To Set Upgrade Limits,
             int upgradeAvailable_startRange = Level [GameManager.Instance.CurrentLevel - 1].minimumRangeOfUpgrade;
@@ -74,44 +74,44 @@ public class AutoLevelGeneration : MonoBehaviour {
 
             // The loop only ends after numberOfNPC distinct cells are filled, so it never ends if
             // fewer free cells exist than that.
-            while (n < TmpNumber)
+            while (n < numberToPlace)
             {
                 int GridNumber;
                 // The first five levels spawn only inside the limited area, while later levels may
                 // use any grid cell.
                 if (GameManager.Instance.CurrentLevel - 1 < 5)
                 {
-                    int ble = Random.Range(0, LimitData.Count);
-                    GridNumber = LimitData[ble];
+                    int limitIndex = Random.Range(0, LimitData.Count);
+                    GridNumber = LimitData[limitIndex];
                 }
                 else
                 {
                     GridNumber = Random.Range(0, Count);
                 }
 
-                if (!number.Contains(GridNumber))
+                if (!usedCells.Contains(GridNumber))
                 {
                     int TotalNumberOfNPC = GameMeta.GetMetaList().Count;
-                    int MetaData = Random.Range(0, TotalNumberOfNPC);
+                    int characterIndex = Random.Range(0, TotalNumberOfNPC);
 
                     // This is a rejection filter: only character indices from 0 to MetaRange
                     // inclusive are kept, and a failed roll simply retries.
-                    if(MetaData <= MetaRange)
+                    if(characterIndex <= MetaRange)
                     {
                         n++;
-                        number.Add(GridNumber);
-                        MetaNumber.Add(MetaData);
+                        usedCells.Add(GridNumber);
+                        MetaNumber.Add(characterIndex);
                         // Random.Range with int arguments excludes the maximum, so
                         // maximumRangeOfUpgrade itself is never chosen.
                         int RandomNumberOfUpgradeNumber = Random.Range(upgradeAvailable_startRange, upgradeAvailable_endRange);
                         // The total price of the enemy force is added up in placedAmount, which is
                         // reset to zero at the start.
-                        GameManager.Instance.placedAmount += GameMeta.GetCharacterMeta(MetaData, RandomNumberOfUpgradeNumber).CharacterAttributes.CoinsPrice;
-                        Obj = Instantiate(GameMeta.GetCharacterMeta(MetaData, RandomNumberOfUpgradeNumber).Prefab, Grid.transform.GetChild(GridNumber).position, Quaternion.identity, OponentTeamNPCGameObject);
+                        GameManager.Instance.placedAmount += GameMeta.GetCharacterMeta(characterIndex, RandomNumberOfUpgradeNumber).CharacterAttributes.CoinsPrice;
+                        Obj = Instantiate(GameMeta.GetCharacterMeta(characterIndex, RandomNumberOfUpgradeNumber).Prefab, Grid.transform.GetChild(GridNumber).position, Quaternion.identity, OponentTeamNPCGameObject);
                         
-                        NPCBehaviour val = Obj.GetComponent<NPCBehaviour>();
-                        val.CharacterId = MetaData;
-                        val.UpgradeId = RandomNumberOfUpgradeNumber;
+                        NPCBehaviour behaviour = Obj.GetComponent<NPCBehaviour>();
+                        behaviour.CharacterId = characterIndex;
+                        behaviour.UpgradeId = RandomNumberOfUpgradeNumber;
 
                         foreach (NPCBehaviour npc in Obj.GetComponentsInChildren<NPCBehaviour>()) npc.Team = Team;
                     }

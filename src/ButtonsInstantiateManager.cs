@@ -13,7 +13,7 @@ public class ButtonsInstantiateManager : MonoBehaviour
     public InstantiateButtons[] AllPanels;
     List<GameObject> Objs;
     List<int> indices;
-    int b, c;
+    int characterId, upgradeId;
     public ShowSpecificationOfArmyMan specification;
 
     ClassContainer Container;
@@ -34,17 +34,17 @@ public class ButtonsInstantiateManager : MonoBehaviour
             print(indices.Count + "   " + Objs.Count);
             for (int j = 0; j < Objs.Count; j++)
             {
-                b = SaveData.Instance.CharacterIDs [indices [j]].CharacterID;
-                c = SaveData.Instance.CharacterIDs [indices [j]].UpgradeID;
+                characterId = SaveData.Instance.CharacterIDs [indices [j]].CharacterID;
+                upgradeId = SaveData.Instance.CharacterIDs [indices [j]].UpgradeID;
 
                 if (AllPanels[i].Team == NPCTeams.TeamA)
-                    Objs[j].GetComponent<ShowImageOnButtons>().picture = GameMeta.GetMetaList()[b].IconA;
+                    Objs[j].GetComponent<ShowImageOnButtons>().picture = GameMeta.GetMetaList()[characterId].IconA;
                 else if (AllPanels[i].Team == NPCTeams.TeamB)
-                    Objs[j].GetComponent<ShowImageOnButtons>().picture = GameMeta.GetMetaList()[b].IconB;
+                    Objs[j].GetComponent<ShowImageOnButtons>().picture = GameMeta.GetMetaList()[characterId].IconB;
 
                 Objs[j].GetComponent<ShowImageOnButtons>().Team = AllPanels[i].Team;
-                Objs[j].GetComponent<ShowImageOnButtons>().characterId = b;
-                Objs[j].GetComponent<ShowImageOnButtons>().UpgradeId = c;
+                Objs[j].GetComponent<ShowImageOnButtons>().characterId = characterId;
+                Objs[j].GetComponent<ShowImageOnButtons>().UpgradeId = upgradeId;
                 // x is the button's position in its panel, and Siblings lets it clear the
                 // highlight on the other buttons.
                 Objs[j].GetComponent<ShowImageOnButtons>().x = j;

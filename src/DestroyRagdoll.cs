@@ -21,7 +21,7 @@ public class DestroyRagdoll : MonoBehaviour
     {
         coll = new List<Collider>();
 
-        StartCoroutine(RemoveForce(DestroyTime));
+        StartCoroutine(DisableColliders(DestroyTime));
         StartCoroutine(RemoveForceOnObject(DestroyTimeForForce));
 
         // The colliders are collected after the coroutines start, but before they wake up, because
@@ -34,7 +34,7 @@ public class DestroyRagdoll : MonoBehaviour
         yield return new WaitForSeconds(time);
         Destroy(force);
     }
-    IEnumerator RemoveForce(float time)
+    IEnumerator DisableColliders(float time)
     {
         yield return new WaitForSeconds(time);
 

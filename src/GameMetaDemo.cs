@@ -37,8 +37,8 @@ public class GameMetaDemo : MonoBehaviour
 
 	
 	public void GetSpecificCharacterMeta(int CharID){
-		CharacterMeta MetaData = GameMeta.GetCharacterMeta(CharID, 1);
-		Debug.Log(MetaData.CharacterName);
+		CharacterMeta meta = GameMeta.GetCharacterMeta(CharID, 1);
+		Debug.Log(meta.CharacterName);
 	}
 
 

@@ -49,7 +49,7 @@ public class Meta : MonoBehaviour {
     /// <summary>
     /// Entries keep their order from the main meta list.
     /// </summary>
-    void FilterData(ArmyType Army, List<GameMetaData> ArmyName)
+    void FilterData(ArmyType Army, List<GameMetaData> armyList)
     {
         List<GameMetaData> list = GameMeta.GetMetaList();
 
@@ -57,7 +57,7 @@ public class Meta : MonoBehaviour {
         {
             if (list[i].Army == Army)
             {
-                ArmyName.Add(list[i]);
+                armyList.Add(list[i]);
             }
         }
     }

@@ -19,7 +19,7 @@ public class NPCMovement : MonoBehaviour
 	Transform	Target		=	null;
 	NPCBehaviour behaviour;
 	bool CanMove;
-	bool tmpcheck;
+	bool freezeStarted;
 
 	public void Init()
 	{
@@ -35,7 +35,7 @@ public class NPCMovement : MonoBehaviour
 	/// <summary>
 	/// After the delay, locks height and rotation so physics cannot tip or lift the unit.
 	/// </summary>
-	IEnumerator Func(float time)
+	IEnumerator FreezeAfterDelay(float time)
 	{
 		yield return new WaitForSeconds(time);
 		rb.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
@@ -55,10 +55,10 @@ public class NPCMovement : MonoBehaviour
 			moveDown = Down;
 			CanMove = true;
 		}
-		if(!tmpcheck)
+		if(!freezeStarted)
 		{
-			StartCoroutine(Func(3f));
-			tmpcheck = true;
+			StartCoroutine(FreezeAfterDelay(3f));
+			freezeStarted = true;
 		}
 	}
 

@@ -28,7 +28,7 @@ public class ReadDataFromJSON : MonoBehaviour
     public string DatabaseAssetPath = "ExternalAssets/GameMetaSystem/Resources";
     public string DatabaseAssetBackupPath = "ExternalAssets/GameMetaSystem/Backup";
     public string DatabaseAssetExtension = ".asset";
-    private List<int> val = new List<int>();
+    private List<int> sameCharacterRows = new List<int>();
 
     private ReadDataFromJSON()
     {
@@ -72,17 +72,17 @@ public class ReadDataFromJSON : MonoBehaviour
         // The loop index is zero-based, so the id looked up is i + 1.
         for (int i = 0; i < MaxCharacterId; i++)
         {
-            val = RetrieveValueOfSameCharacter(Meta, i + 1);
+            sameCharacterRows = RetrieveValueOfSameCharacter(Meta, i + 1);
 
             GameMetaData gameMetaData = new GameMetaData();
             gameMetaData.CharacterAttributes = new List<CharacterAttribute>();
 
             // Each row for the id adds one attribute entry, in table order. Name, type and army
             // are set again for every row, so the last row's values win.
-            for (int j = 0; j < val.Count; j++)
+            for (int j = 0; j < sameCharacterRows.Count; j++)
             {
                 CharacterAttribute Attributes = new CharacterAttribute();
-                MetaInfo TempMeta = Meta[val[j]];
+                MetaInfo TempMeta = Meta[sameCharacterRows[j]];
 
                 Attributes.Health = TempMeta.Health;
                 Attributes.AttackDelay = TempMeta.AttackDelay;
@@ -129,15 +129,15 @@ public class ReadDataFromJSON : MonoBehaviour
 
         for (int i = 0; i < MaxCharacterId; i++)
         {
-            val = RetrieveValueOfSameCharacter(Meta, i + 1);
+            sameCharacterRows = RetrieveValueOfSameCharacter(Meta, i + 1);
 
             GameMetaData gameMetaData = new GameMetaData();
             gameMetaData.CharacterAttributes = new List<CharacterAttribute>();
 
-            for (int j = 0; j < val.Count; j++)
+            for (int j = 0; j < sameCharacterRows.Count; j++)
             {
                 CharacterAttribute Attributes = new CharacterAttribute();
-                MetaInfo TempMeta = Meta[val[j]];
+                MetaInfo TempMeta = Meta[sameCharacterRows[j]];
 
                 Attributes.Health = TempMeta.Health;
                 Attributes.AttackDelay = TempMeta.AttackDelay;
@@ -194,37 +194,37 @@ public class ReadDataFromJSON : MonoBehaviour
     /// <summary>
     /// Matching is exact and case-sensitive. Any other text leaves CharacterType unchanged.
     /// </summary>
-    private void SetCharacterType(GameMetaData Attributes, string value)
+    private void SetCharacterType(GameMetaData metaData, string value)
     {
         switch (value)
         {
             case "Melee":
-                Attributes.CharacterType = CharacterTypes.Melee;
+                metaData.CharacterType = CharacterTypes.Melee;
 
                 break;
 
             case "Ranged":
-                Attributes.CharacterType = CharacterTypes.Ranged;
+                metaData.CharacterType = CharacterTypes.Ranged;
 
                 break;
 
             case "Cavalry":
-                Attributes.CharacterType = CharacterTypes.Cavalry;
+                metaData.CharacterType = CharacterTypes.Cavalry;
 
                 break;
 
             case "Heavy":
-                Attributes.CharacterType = CharacterTypes.Heavy;
+                metaData.CharacterType = CharacterTypes.Heavy;
 
                 break;
 
             case "Special":
-                Attributes.CharacterType = CharacterTypes.Special;
+                metaData.CharacterType = CharacterTypes.Special;
 
                 break;
 
             case "Epic":
-                Attributes.CharacterType = CharacterTypes.Epic;
+                metaData.CharacterType = CharacterTypes.Epic;
 
                 break;
         }
@@ -233,27 +233,27 @@ public class ReadDataFromJSON : MonoBehaviour
     /// <summary>
     /// Matching is exact and case-sensitive. Any other text leaves Army unchanged.
     /// </summary>
-    private void SetArmyType(GameMetaData Attributes, string value)
+    private void SetArmyType(GameMetaData metaData, string value)
     {
         switch (value)
         {
             case "Knights":
-                Attributes.Army = ArmyType.Knights;
+                metaData.Army = ArmyType.Knights;
 
                 break;
 
             case "Orcs":
-                Attributes.Army = ArmyType.Orcs;
+                metaData.Army = ArmyType.Orcs;
 
                 break;
 
             case "Skeletons":
-                Attributes.Army = ArmyType.Skeletons;
+                metaData.Army = ArmyType.Skeletons;
 
                 break;
 
             case "Goblins":
-                Attributes.Army = ArmyType.Goblins;
+                metaData.Army = ArmyType.Goblins;
 
                 break;
         }

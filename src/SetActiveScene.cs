@@ -12,7 +12,6 @@ public class SetActiveScene : MonoBehaviour
 	void Start () 
     {
         // If that scene is not loaded the handle is invalid and SetActiveScene fails.
-        Scene scene1 = SceneManager.GetSceneByName(SceneName);  
-        SceneManager.SetActiveScene(scene1);
+        SceneManager.SetActiveScene(SceneManager.GetSceneByName(SceneName));
 	}
 }

@@ -16,18 +16,18 @@ public class ShowSpecificationOfArmyMan : MonoBehaviour {
     public GameObject prefab_to_Instantiate;
 	
 	public void ShowSpecification(int characterid,int upgradeid){
-        CharacterMeta val1 = GameMeta.GetCharacterMeta(characterid, upgradeid);
+        CharacterMeta meta = GameMeta.GetCharacterMeta(characterid, upgradeid);
 
-        damage.text = val1.CharacterAttributes.Damage.ToString();
-        speed.text = val1.CharacterAttributes.Speed.ToString();
-        health.text = val1.CharacterAttributes.Health.ToString();
+        damage.text = meta.CharacterAttributes.Damage.ToString();
+        speed.text = meta.CharacterAttributes.Speed.ToString();
+        health.text = meta.CharacterAttributes.Health.ToString();
         prefab_to_Instantiate = GameMeta.GetMetaList()[characterid].Prefab;
 
         GameManager.Instance.Prefab_to_Instantiate = prefab_to_Instantiate;
-        GameManager.Instance.MetaOfPlayer = val1;
+        GameManager.Instance.MetaOfPlayer = meta;
         GameManager.Instance.characterId = characterid;
         // The coin price is taken from the upgraded version, so it matches the stats being shown.
-        GameManager.Instance.PriceOfObjectToInstantiate = val1.CharacterAttributes.CoinsPrice;
+        GameManager.Instance.PriceOfObjectToInstantiate = meta.CharacterAttributes.CoinsPrice;
         GameManager.Instance.UpgradeId = upgradeid;
 
     }

@@ -37,8 +37,7 @@ public class UpgradeCharacters : MonoBehaviour {
             // the layout under parent.
             if (i >= 1 )
             {
-                GameObject tmp = Instantiate(Prefab, new Vector3 (Info [i-1].transform.position .x,
-                    Info [i-1].transform.position .y,Info [i-1].transform.position .z), Quaternion.identity, parent);
+                GameObject tmp = Instantiate(Prefab, Info [i-1].transform.position, Quaternion.identity, parent);
                 ClassButtons.Add(tmp.GetComponentInChildren<Button>());
                 Info.Add(tmp.GetComponent<UpgradeInfo>());
             }
@@ -60,15 +59,15 @@ public class UpgradeCharacters : MonoBehaviour {
         {
             // Row i uses save entry i, so CharacterIDs must be in the same order and have the same
             // length as the meta list.
-            int tmp1 = SaveData.Instance.CharacterIDs[i].CharacterID;
-            int tmp2 = SaveData.Instance.CharacterIDs[i].UpgradeID;
-            if (GameMeta.IsUpgradeAvailable(tmp1) == true)
+            int characterId = SaveData.Instance.CharacterIDs[i].CharacterID;
+            int upgradeId = SaveData.Instance.CharacterIDs[i].UpgradeID;
+            if (GameMeta.IsUpgradeAvailable(characterId) == true)
             {
                 Button tmpButton = ClassButtons[i];
-                // Shows the gem price of the next upgrade level, tmp2 + 1, and only does so when
+                // Shows the gem price of the next upgrade level, upgradeId + 1, and only does so when
                 // an upgrade is available.
-                ClassButtons[i].GetComponentInChildren<Text>().text = (GameMeta.GetCharacterMeta(tmp1, tmp2 + 1).CharacterAttributes.GemsPrice).ToString();
-                ClassButtons[i].onClick.AddListener(delegate { upgrade.Upgrade(tmp1, tmp2, GemsText, tmpButton); });
+                ClassButtons[i].GetComponentInChildren<Text>().text = (GameMeta.GetCharacterMeta(characterId, upgradeId + 1).CharacterAttributes.GemsPrice).ToString();
+                ClassButtons[i].onClick.AddListener(delegate { upgrade.Upgrade(characterId, upgradeId, GemsText, tmpButton); });
             }
             else
             {
@@ -76,8 +75,8 @@ public class UpgradeCharacters : MonoBehaviour {
                 ClassButtons[i].GetComponentInChildren<Text>().text = "MAX";
             }
 
-            Info[i].characterId = tmp1;
-            Info[i].upgradeid = tmp2;
+            Info[i].characterId = characterId;
+            Info[i].upgradeid = upgradeId;
 
         }
     }
