@@ -24,26 +24,26 @@ public class GridGeneration : MonoBehaviour {
 
         // Counted by row and column, as a running sum of a fractional offset can fall short of
         // the limit.
-        for (float i = 0, row = 0; row < Rows; i+=CellOffset, row++)
+        for (float row = 0; row < Rows; row++)
         {
             CellSumColumn = 0;
-            for (float j = 0, column = 0; column < Columns; j+=CellOffset, column++)
+            for (float column = 0; column < Columns; column++)
             {
-                GameObject main = Instantiate(Cell, Vector3.zero, ParentObj.rotation) as GameObject;
-                main.tag = ParentObj.tag;
+                GameObject newCell = Instantiate(Cell, Vector3.zero, ParentObj.rotation);
+                newCell.tag = ParentObj.tag;
 
                 if (((int)row + (int)column) % 2 == 1)
                 {
-                     main.GetComponent<MeshRenderer>().material = M1;
+                     newCell.GetComponent<MeshRenderer>().material = M1;
                 }
 
                 else
                 {
-                    main.GetComponent<MeshRenderer>().material = M2;
+                    newCell.GetComponent<MeshRenderer>().material = M2;
                 }
 
-                main.transform.SetParent(ParentObj);
-                main.transform.localPosition = new Vector3(CellSumRows, 0, CellSumColumn);
+                newCell.transform.SetParent(ParentObj);
+                newCell.transform.localPosition = new Vector3(CellSumRows, 0, CellSumColumn);
                 CellSumColumn += CellOffset;
             }
             CellSumRows += CellOffset;

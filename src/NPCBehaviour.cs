@@ -1284,9 +1284,7 @@ public class NPCBehaviour : MonoBehaviour
     /// </summary>
     public void FilterKamikaze()
     {
-        var currentEra = NPC_BehaviourType.Era;
-
-        switch (currentEra)
+        switch (NPC_BehaviourType.Era)
         {
             case NPCEra.Kamikaze:
                 NPC_State.ChangeNPCState(NPCStates.Dead);
@@ -1515,9 +1513,9 @@ public class NPCBehaviour : MonoBehaviour
                 NPC_BehaviourType.ChildThrowing.GetComponent<Rigidbody>().AddForce(new Vector3(0,1,-1) * 5, ForceMode.Impulse);
                 NPC_BehaviourType.ChildThrowing.GetComponent<Rigidbody>().AddTorque(new Vector3(1,0,1) * 5, ForceMode.Impulse);
                 // Add Constant Force (Gravity)
-                NPC_BehaviourType.ChildThrowing.gameObject.AddComponent<ConstantForce>();
+                NPC_BehaviourType.ChildThrowing.AddComponent<ConstantForce>();
                 // A near-zero downward pull. The Rigidbody's own gravity still applies.
-                NPC_BehaviourType.ChildThrowing.GetComponent<ConstantForce>().force = new Vector3(0,-1E-08f,0);
+                NPC_BehaviourType.ChildThrowing.GetComponent<ConstantForce>().force = new Vector3(0,-1e-8f,0);
                 // The collider is added but disabled, so the thrown child does not collide with
                 // anything.
                 NPC_BehaviourType.ChildThrowing.GetComponent<BoxCollider>().enabled = false;

@@ -98,7 +98,7 @@ public class NPCManager : MonoBehaviour
 
     #endregion
 
-    bool check = true;
+    bool pollPlayButton = true;
 
 
  
@@ -117,11 +117,11 @@ public class NPCManager : MonoBehaviour
     }
     /// <summary>
     /// Polls every half second rather than every frame; the loop ends once StartBattle clears
-    /// check, leaving the button in its last state.
+    /// pollPlayButton, leaving the button in its last state.
     /// </summary>
     IEnumerator CallForPlayButton()
     {
-        while (check)
+        while (pollPlayButton)
         {
             if (TeamA_NPCManager.Count != 0 && TeamB_NPCManager.Count != 0)
             {
@@ -326,7 +326,7 @@ public class NPCManager : MonoBehaviour
     #region Ending Battle
     public void StartBattle()
     {
-        check = false;
+        pollPlayButton = false;
         for (int i = 0; i < TeamA_NPCManager.Count; i++)
         {
             TeamA_NPCManager[i].StartBattle();
@@ -337,7 +337,7 @@ public class NPCManager : MonoBehaviour
         }
         GameManager.Instance.BattleStarted = true;
         // GridA is used without a null check, while GridB may have been destroyed in Start for
-        // non-sandbox AnyPlace placement.
+        // non-sandbox OnePlane placement.
         GridA.SetActive(false);
         if (GridB != null)
         {
@@ -374,7 +374,7 @@ public class NPCManager : MonoBehaviour
             TeamB_NPCManager[i].StartBattle();
         }
     }
-    public void EndBattle(NPCBehaviour trans)
+    public void EndBattle(NPCBehaviour deadNPC)
     {
 
         if (GameManager.Instance.Sandbox)
@@ -387,8 +387,8 @@ public class NPCManager : MonoBehaviour
                 GameManager.Instance.TaskComplete();
                 
                 SaveData.Instance.Gems += 10;
-                ActivateActionCam(trans.transform);
-                StartCoroutine(FadeActive(BattleCompleted, 1));
+                ActivateActionCam(deadNPC.transform);
+                StartCoroutine(ActivateAfterDelay(BattleCompleted, 1));
             }
         }
         else
@@ -404,9 +404,9 @@ public class NPCManager : MonoBehaviour
                 GameManager.Instance.TaskComplete();
                 // The action camera follows the last unit to die only when it belongs to the
                 // defeated side.
-                if (trans.Team == NPCTeams.TeamB)
-                    ActivateActionCam(trans.transform);
-                StartCoroutine(FadeActive(BattleCompleted, 1));
+                if (deadNPC.Team == NPCTeams.TeamB)
+                    ActivateActionCam(deadNPC.transform);
+                StartCoroutine(ActivateAfterDelay(BattleCompleted, 1));
             }
 
             ////Team A Health GONE
@@ -415,14 +415,14 @@ public class NPCManager : MonoBehaviour
 
                 GameManager.Instance.Prefab_to_Instantiate = null;
                 GameManager.Instance.GameLoose(1);
-                if (trans.Team == NPCTeams.TeamA)
-                    ActivateActionCam(trans.transform);
-                StartCoroutine(FadeActive(BattleLoose, 1));
+                if (deadNPC.Team == NPCTeams.TeamA)
+                    ActivateActionCam(deadNPC.transform);
+                StartCoroutine(ActivateAfterDelay(BattleLoose, 1));
 
             }
         }
     }
-    IEnumerator FadeActive(GameObject obj, float time)
+    IEnumerator ActivateAfterDelay(GameObject obj, float time)
     {
         yield return new WaitForSeconds(time);
         obj.SetActive(true);
@@ -448,7 +448,7 @@ public class NPCManager : MonoBehaviour
             float col = 0;
             while (j < Columns*CellOffset)
             {
-                GameObject instantiatedInstance = GameObject.Instantiate(Cell, Vector3.zero, ParentObj.transform.rotation) as GameObject;
+                GameObject instantiatedInstance = GameObject.Instantiate(Cell, Vector3.zero, ParentObj.rotation);
                 // Cells inherit the parent grid's tag, so each grid's cells carry that grid's tag.
                 instantiatedInstance.tag = ParentObj.tag;
                 // Odd row+col sum picks M1, even picks M2, giving a checkerboard whose origin cell

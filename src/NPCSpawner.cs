@@ -157,7 +157,7 @@ public class NPCSpawner: MonoBehaviour
                 {
                     // Outside sandbox the level's unit limit and the cash shown in the label both
                     // gate placement; CurrentLevel is 1-based, so level 1 reads index 0.
-                    if (countA >= LevelSpawnNumber[GameManager.Instance.CurrentLevel - 1] || int.Parse(TeamA_Price.text.ToString()) <= 0 || int.Parse(TeamA_Price.text.ToString()) < GameManager.Instance.PriceOfObjectToInstantiate)
+                    if (countA >= LevelSpawnNumber[GameManager.Instance.CurrentLevel - 1] || int.Parse(TeamA_Price.text) <= 0 || int.Parse(TeamA_Price.text) < GameManager.Instance.PriceOfObjectToInstantiate)
                         return;
                 }
                 GameManager.Instance.isPlacing = true;
@@ -291,7 +291,7 @@ public class NPCSpawner: MonoBehaviour
                 {
                     // Here the price check uses the selected unit's CoinsPrice rather than
                     // PriceOfObjectToInstantiate.
-                    if (countA >= LevelSpawnNumber[GameManager.Instance.CurrentLevel - 1] || int.Parse(TeamA_Price.text.ToString()) <= 0 || int.Parse(TeamA_Price.text.ToString()) < GameManager.Instance.MetaOfPlayer.CharacterAttributes.CoinsPrice)
+                    if (countA >= LevelSpawnNumber[GameManager.Instance.CurrentLevel - 1] || int.Parse(TeamA_Price.text) <= 0 || int.Parse(TeamA_Price.text) < GameManager.Instance.MetaOfPlayer.CharacterAttributes.CoinsPrice)
                         return;
                 }
 
@@ -417,10 +417,10 @@ public class NPCSpawner: MonoBehaviour
     {
         // Reads "hired/total" back out of the label; the text must hold at least two digit runs or
         // int.Parse and values[1] fail.
-        string[] values = Regex.Split(TeamMembers.text.ToString(), @"\D+");
+        string[] values = Regex.Split(TeamMembers.text, @"\D+");
         int TotalMembers = int.Parse(values[1]);
         int TotalHired = int.Parse(values[0]);
-        int TotalCash = int.Parse(Price.text.ToString());
+        int TotalCash = int.Parse(Price.text);
 
         if (SandboxMode)
         {
@@ -456,10 +456,10 @@ public class NPCSpawner: MonoBehaviour
     /// </summary>
     private void UpdateGUI(Text Price, Text TeamMembers, UpdateGUIType GUIType)
     {
-        string[] values = Regex.Split(TeamMembers.text.ToString(), @"\D+");
+        string[] values = Regex.Split(TeamMembers.text, @"\D+");
         int TotalMembers = int.Parse(values[1]);
         int TotalHired = int.Parse(values[0]);
-        int TotalCash = int.Parse(Price.text.ToString());
+        int TotalCash = int.Parse(Price.text);
 
         if (GUIType == UpdateGUIType.Increment)
         {
@@ -486,10 +486,10 @@ public class NPCSpawner: MonoBehaviour
     /// </summary>
     private void UpdateGUI(Text Price, Text TeamMembers, Team team)
     {
-        string[] values = Regex.Split(TeamMembers.text.ToString(), @"\D+");
+        string[] values = Regex.Split(TeamMembers.text, @"\D+");
         int TotalMembers = int.Parse(values[1]);
         int TotalHired = int.Parse(values[0]);
-        int TotalCash = int.Parse(Price.text.ToString());
+        int TotalCash = int.Parse(Price.text);
 
         if (GameManager.Instance.Sandbox)
         {
@@ -509,17 +509,17 @@ public class NPCSpawner: MonoBehaviour
     /// </summary>
     private void UpdateGUI(Text Price, Text TeamMembers, int totalAmount, int totalTeam)
     {
-        string[] values = Regex.Split(TeamMembers.text.ToString(), @"\D+");
+        string[] values = Regex.Split(TeamMembers.text, @"\D+");
         int TotalMembers = int.Parse(values[1]);
         int TotalHired = int.Parse(values[0]);
-        int TotalCash = int.Parse(Price.text.ToString());
+        int TotalCash = int.Parse(Price.text);
 
         Price.text = totalAmount + string.Empty;
         TeamMembers.text = 0 + "/" + totalTeam;
     }
     void UpdateGUI(Text Price, Text TeamMembers, int totalTeam)
     {
-        string[] values = Regex.Split(TeamMembers.text.ToString(), @"\D+");
+        string[] values = Regex.Split(TeamMembers.text, @"\D+");
         int TotalMembers = int.Parse(values[1]);
         int TotalHired = int.Parse(values[0]);
 

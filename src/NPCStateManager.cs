@@ -27,10 +27,10 @@ public class NPCStateManager : MonoBehaviour
 		NPC_Main		 	=	GetComponent<NPCBehaviour>();
 		// Cached once, so changing UpdateDelay at runtime has no effect.
 		NPCUpdateDelay 	=	new WaitForSeconds(UpdateDelay);
-		NPCAttributes();
+		SetTeamLayer();
 		NPC_Main.InitializeNPCBehaviour();
 	}
-	void NPCAttributes()
+	void SetTeamLayer()
 	{
 		if(NPCManager.Instance.IsPlayerNPC(NPC_Main.Team))
 		{
@@ -60,8 +60,7 @@ public class NPCStateManager : MonoBehaviour
 		{
 			case NPCTypes.Melee:
 				State		=	NPCStates.Idle;
-				NPCEra NPCera = NPC_Main.GetBehaviouType().Era;
-				switch(NPCera)
+				switch(NPC_Main.GetBehaviouType().Era)
 				{
 					case NPCEra.Giant:
 					NPC_Main.GetAnimator().ChangeSpeed(NPC_Main.GetBehaviouType().GiantAnimationSpeed);
@@ -103,11 +102,11 @@ public class NPCStateManager : MonoBehaviour
 				// Each child parking spot adds its plane to the ship's list, so on the ship's
 				// death those planes can be told to change retreat type.
 				NPC_Main.PlaneStoppingPoint = new System.Collections.Generic.List<NPCBehaviour>();
-				System.Collections.Generic.List<PlaneParking> PP = new System.Collections.Generic.List<PlaneParking>();
-				GetComponentsInChildren<PlaneParking>(PP);
-				for(int i=0;i<PP.Count;i++)
+				System.Collections.Generic.List<PlaneParking> parkingSpots = new System.Collections.Generic.List<PlaneParking>();
+				GetComponentsInChildren<PlaneParking>(parkingSpots);
+				for(int i=0;i<parkingSpots.Count;i++)
 				{
-					NPC_Main.PlaneStoppingPoint.Add(PP[i].PlaneToParkBehaviour);
+					NPC_Main.PlaneStoppingPoint.Add(parkingSpots[i].PlaneToParkBehaviour);
 				}
 				State		=	NPCStates.Idle;
 				// Ships use the ranged state machine.
@@ -444,12 +443,12 @@ public class NPCStateManager : MonoBehaviour
 	#endregion
 	//====================================================================================//
 
-	public void ChangeNPCState(NPCStates CurrentState)
+	public void ChangeNPCState(NPCStates NewState)
 	{
 		// Setting the same state again does nothing.
-		if(!State.Equals(CurrentState))
+		if(!State.Equals(NewState))
 		{
-			State		=	CurrentState;
+			State		=	NewState;
 		}
 	}
 

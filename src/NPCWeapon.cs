@@ -22,7 +22,7 @@ public class NPCWeapon : MonoBehaviour
 	public Transform[] 		SparkOrigin;	
 	NPCProjectileBullet	TempBullet;
 	public float			OriginOffset;
-	int						LayerIndex;	
+	int						TargetLayerMask;	
 	AudioSource				Audio;
 	
 	Transform 				Bullet;
@@ -60,11 +60,11 @@ public class NPCWeapon : MonoBehaviour
 			case NPCWeapons.PROJECTILE:
 			DamageAmount	=	NPC_Main.Damage;
 			// Turns the layer number into a bit mask, e.g. layer 11 becomes 1<<11 = 2048.
-			LayerIndex		=	1<<LayerMask.NameToLayer(TargetMask);
+			TargetLayerMask		=	1<<LayerMask.NameToLayer(TargetMask);
 			break;
 			case NPCWeapons.SEQUENCIAL:
 			DamageAmount	=	NPC_Main.Damage;
-			LayerIndex		=	1<<LayerMask.NameToLayer(TargetMask);
+			TargetLayerMask		=	1<<LayerMask.NameToLayer(TargetMask);
 			break;
 		}
 
@@ -163,7 +163,7 @@ public class NPCWeapon : MonoBehaviour
 			Bullet						= PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(BulletPrefab, ProjectileOrigin[i].position, ProjectileOrigin[i].rotation);
 			TempBullet					= Bullet.gameObject.GetComponent<NPCProjectileBullet>();
 			TempBullet.CollisionMask	= TargetMask;
-			TempBullet.LayerMaskVal 	= LayerIndex;
+			TempBullet.LayerMaskVal 	= TargetLayerMask;
 			// Default 3 is kept only when the mask is neither team name.
 			TempBullet.LayerIndex 		= 3;
 			
@@ -205,8 +205,8 @@ public class NPCWeapon : MonoBehaviour
 	Quaternion sequencialrotation;
 	void TargetOffset(Transform ProjectileStartingPoint)
 	{
-		// Aims 3 units above the target, raised further with distance: with offset 2 at distance
-		// 30 the lift is 2*(30/15) = 4.
+		// Aims 3 units above the target, raised further with distance: with offset 2 at squared
+		// distance 30 the lift is 2*(30/15) = 4.
 		Vector3 direction	  = ((NPC_Main.TargetAI_T.position+Vector3.up* 3f) - ProjectileStartingPoint.position);
 		rotation = Quaternion.LookRotation(direction + new Vector3(0, OriginOffset*(NPC_Main.distanceToTarget/15), 0));
 		// Time.deltaTime*250 is usually over 1, so Slerp clamps it and the muzzle snaps to the
@@ -232,7 +232,7 @@ public class NPCWeapon : MonoBehaviour
 			Bullet						= PathologicalGames.PoolManager.Pools["Projectiles"].Spawn(SequencialBulletPrefab, SequencialProjectileOrigin[i].position, SequencialProjectileOrigin[i].rotation);
 			TempBullet					= Bullet.gameObject.GetComponent<NPCProjectileBullet>();
 			TempBullet.CollisionMask	= TargetMask;
-			TempBullet.LayerMaskVal 	= LayerIndex;
+			TempBullet.LayerMaskVal 	= TargetLayerMask;
 			TempBullet.LayerIndex 		= 3;
 
 			if(TempBullet.CollisionMask == "TeamA")

@@ -171,7 +171,7 @@ public class PlacementCamera : MonoBehaviour
     {
         // Eases a fraction MoveSpeed*dt of the way toward the offset position, keeping the current
         // height.
-        Self.position = Vector3.Lerp(Self.position, new Vector3(Self.transform.position.x + x, Self.position.y, Self.transform.position.z - y), MoveSpeed * Time.deltaTime);
+        Self.position = Vector3.Lerp(Self.position, new Vector3(Self.position.x + x, Self.position.y, Self.position.z - y), MoveSpeed * Time.deltaTime);
 
         // limitation
         Self.position = new Vector3(
