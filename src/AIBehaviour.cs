@@ -82,7 +82,7 @@ public class AIBehaviour : MonoBehaviour
     private bool isIdle, isSearching, isChasing, isAttacking;
 
     public float DistanceToTarget;
-    private float DirectionToTarget;
+    private float FacingDot;
     private float AttackAnimTime;
 
     #endregion private variables
@@ -181,9 +181,9 @@ public class AIBehaviour : MonoBehaviour
 
         StartCoroutine(FSM());
 
-        float StateDelay = Random.Range(0, 1f);
+        float SearchDelay = Random.Range(0, 1f);
 
-        yield return new WaitForSeconds(StateDelay);
+        yield return new WaitForSeconds(SearchDelay);
 
         ChangeAIState(States.SEARCHING);
     }
@@ -553,7 +553,7 @@ public class AIBehaviour : MonoBehaviour
 
             if(DeadReplacement)
             {
-                GameObject Corpse = Instantiate(DeadReplacement, Self.position, Self.rotation) as GameObject;
+                GameObject Corpse = Instantiate(DeadReplacement, Self.position, Self.rotation);
 
                 if (MG.IsLastCharacter(Team))
                 {
@@ -621,11 +621,11 @@ public class AIBehaviour : MonoBehaviour
             // remaining angle.
             Self.rotation = Quaternion.Lerp(Self.rotation, Rotation, Time.deltaTime * RotateSpeed);
 
-            Vector3 Euler = (Target.position - Self.position).normalized;
+            Vector3 Direction = (Target.position - Self.position).normalized;
 
-            DirectionToTarget = Vector3.Dot(Euler, Self.forward);
+            FacingDot = Vector3.Dot(Direction, Self.forward);
 
-            return DirectionToTarget;
+            return FacingDot;
         }
         else
         {
@@ -636,9 +636,9 @@ public class AIBehaviour : MonoBehaviour
     /// <summary>
     /// Change the current AI state to the one called
     /// </summary>
-    private void ChangeAIState(States CurrentState)
+    private void ChangeAIState(States NewState)
     {
-        AIState = CurrentState;
+        AIState = NewState;
     }
 
     /// <summary>
@@ -663,9 +663,6 @@ public class AIBehaviour : MonoBehaviour
     /// </summary>
     private void ToggleAgent(bool isMoving)
     {
-        var IsMoving = true;
-        var IsIdling = false;
-
         switch (isMoving)
         {
             case false: //Enable obstacle
@@ -677,15 +674,15 @@ public class AIBehaviour : MonoBehaviour
                     Agent.ResetPath();
                 }
 
-                Agent.enabled = IsIdling;
+                Agent.enabled = false;
                 Obstacle.enabled = true;
                 break;
 
             case true: //Enable agent
                 // The obstacle goes off before the agent comes on, since an agent and an obstacle
                 // should not both be active on one object.
-                Obstacle.enabled = !IsMoving;
-                Agent.enabled = IsMoving;
+                Obstacle.enabled = false;
+                Agent.enabled = true;
 
                 if (Agent.isOnNavMesh)
                 {

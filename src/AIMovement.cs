@@ -18,18 +18,18 @@ public class AIMovement : MonoBehaviour
         TurnSpeed = Random.Range(5,9);
     }
 
-    public void Move(Vector3 Rotation, float MovementSpeed)
+    public void Move(Vector3 Direction, float MovementSpeed)
     {   
         // A speed of 0, as sent when the agent stops, leaves the unit in place.
         if(MovementSpeed != 0)
         {
-            if (Rotation.magnitude > 1f) Rotation.Normalize();
+            if (Direction.magnitude > 1f) Direction.Normalize();
             
-            Rotation = transform.InverseTransformDirection(Rotation);
-            Rotation = Vector3.ProjectOnPlane(Rotation, m_GroundNormal);
+            Direction = transform.InverseTransformDirection(Direction);
+            Direction = Vector3.ProjectOnPlane(Direction, m_GroundNormal);
             // Turn angle in radians in local space: 0 straight ahead, π/2 for a direction to the
             // right.
-            m_TurnAmount = Mathf.Atan2(Rotation.x, Rotation.z);
+            m_TurnAmount = Mathf.Atan2(Direction.x, Direction.z);
 
             // The unit always moves forward and the turn steers it.
             Self.Translate(Vector3.forward * Time.deltaTime * MovementSpeed);

@@ -374,7 +374,7 @@ public class BattlePlacement : MonoBehaviour {
             for (int j = 0; j < Columns; j++) {
                 // Cells are created row by row, so list index = row * Columns + column; for
                 // example with 4 columns, cell (2, 1) is at index 9.
-                GameObject GO = Instantiate(UICell, Parent.transform.position, Quaternion.identity) as GameObject;
+                GameObject GO = Instantiate(UICell, Parent.transform.position, Quaternion.identity);
                 GO.transform.SetParent(Parent);
                 // SetParent keeps world scale by default, so the scale is reset to 1 to match the
                 // canvas.
@@ -399,7 +399,7 @@ public class BattlePlacement : MonoBehaviour {
     private void GenerateCharacterPanel(Transform Parent, string TeamIdentifier, List<CharactersMeta> Characters) {
         // One button per roster entry, in list order; an empty list yields an empty panel.
         for (int i = 0; i < Characters.Count; i++) {
-            GameObject GO = Instantiate(CharacterButton, Parent.position, Quaternion.identity) as GameObject;
+            GameObject GO = Instantiate(CharacterButton, Parent.position, Quaternion.identity);
             GO.transform.SetParent(Parent);                                                  /*set panel as parent */
             GO.transform.localScale = new Vector3(1f, 1f, 1f);
             AssignCharacterProperties(Characters[i], GO.GetComponent<CharacterButton>(), TeamIdentifier);

@@ -58,7 +58,7 @@ public class CharacterButton : MonoBehaviour {
 
             // Ranks compare by their integer value; a unit is usable when its required rank is at
             // or below the player's current rank.
-            if ((int)CharacterProperties.RequiredRank <= (int)SaveData.Instance.CurrentRank) {
+            if (CharacterProperties.RequiredRank <= SaveData.Instance.CurrentRank) {
 
                 LockedState.SetActive(false);
                 gameObject.GetComponent<Button>().interactable = true;

@@ -30,7 +30,7 @@ public class GridCell : MonoBehaviour
     {
         // Spawned at the cell's position and given the cell's rotation, so units face the way
         // their grid is turned.
-        GameObject TempObj          = Instantiate(Obj, transform.position, Quaternion.identity) as GameObject;
+        GameObject TempObj          = Instantiate(Obj, transform.position, Quaternion.identity);
         TempAI                      = TempObj.GetComponent<AIBehaviour>();
         TempObj.transform.SetParent(Parent);
         TempObj.transform.rotation  = transform.rotation;

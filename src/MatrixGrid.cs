@@ -74,11 +74,11 @@ public class MatrixGrid : MonoBehaviour
         for (int _PosX = 0; _PosX < Rows * CellOffset; _PosX += CellOffset)
         {
             _TempColIndex = 0;
-            for (int _PosY = 0; _PosY < Columns * CellOffset; _PosY += CellOffset)
+            for (int _PosZ = 0; _PosZ < Columns * CellOffset; _PosZ += CellOffset)
             {
-                GameObject TempBlock                        = Instantiate(Cell, Vector3.zero, ParentObj.rotation) as GameObject;
+                GameObject TempBlock                        = Instantiate(Cell, Vector3.zero, ParentObj.rotation);
                 TempBlock.transform.SetParent(ParentObj);
-                TempBlock.transform.localPosition           = new Vector3(_PosX, 0.0f, _PosY);
+                TempBlock.transform.localPosition           = new Vector3(_PosX, 0.0f, _PosZ);
                 // Cells are flattened to thin tiles.
                 TempBlock.transform.localScale              = new Vector3(1.0f, 0.03f, 1.0f);
 
@@ -237,8 +237,8 @@ public class MatrixGrid : MonoBehaviour
      private IEnumerator EndSandbox()
     {
         yield return new WaitForSeconds(3.0f);
-        // Scene build index 3 must be the one that follows a sandbox battle.
-        SceneManager.LoadScene(3);
+        // Back to placement, by its build index.
+        SceneManager.LoadScene((int)Scenes.Placement);
     }
 
     private IEnumerator EndSinglePlayer()

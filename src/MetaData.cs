@@ -38,7 +38,7 @@ public class MetaData : MonoBehaviour
 
     #region Properties
     private NotificationType m_notificationType;
-    private int GetXP;
+    private int NextRankXP;
     private string RankName;
     private Sprite Badge;
     #endregion
@@ -163,9 +163,9 @@ public class MetaData : MonoBehaviour
             string _price = xmlNode["price"].InnerText;
             string _hp = xmlNode["hp"].InnerText;
             string _xp = xmlNode["xp"].InnerText;
-            string _temp = xmlNode["rank"].InnerText;
+            string _rank = xmlNode["rank"].InnerText;
             // Enum.Parse throws when the rank text names no Rank member.
-            Rank _tempRankID = (Rank)System.Enum.Parse(typeof(Rank), _temp);
+            Rank _requiredRank = (Rank)System.Enum.Parse(typeof(Rank), _rank);
 
             // Assets are found by path, e.g. Identifier "Orcs" and index 3 give
             // Database/Orcs/3/Icon/A and Database/Orcs/3/Prefab/3. A missing asset loads as null
@@ -174,7 +174,7 @@ public class MetaData : MonoBehaviour
                 Resources.Load<Sprite>("Database/" + Identifier + "/" + _index + "/Icon/A"),
                 Resources.Load<Sprite>("Database/" + Identifier + "/" + _index + "/Icon/B"),
                 Resources.Load<GameObject>("Database/" + Identifier + "/" + _index + "/Prefab/" + _index),
-                _tempRankID)
+                _requiredRank)
             );
         }
     }
@@ -272,11 +272,11 @@ public class MetaData : MonoBehaviour
                 {
                     // At the last rank the field is left as it was, so the value from an earlier
                     // call, or 0, is returned.
-                    GetXP = Ranks[_inc + 1].RequiredXP;
+                    NextRankXP = Ranks[_inc + 1].RequiredXP;
                 }
             }
         }
-        return GetXP;
+        return NextRankXP;
     }
 
     /// <summary>
@@ -296,11 +296,11 @@ public class MetaData : MonoBehaviour
         return RankName;
     }
 
-    public Sprite GetRankBadge(Rank GetRank)
+    public Sprite GetRankBadge(Rank rank)
     {
         for (int _inc = 0; _inc < Ranks.Count; _inc++)
         {
-            if (Ranks[_inc].GameRank == GetRank)
+            if (Ranks[_inc].GameRank == rank)
             {
                 // If no rank matches, the badge from an earlier call, or null, is returned.
                 Badge = Ranks[_inc].RankIcon;

@@ -1,6 +1,6 @@
 /// <summary>
 /// Scene names, loaded by name (GSF_SplashScreen) and listed in build order, so each member's
-/// value is its build index. MatrixGrid loads index 3 after a sandbox battle, back to placement.
+/// value is its build index. MatrixGrid loads Placement by its index after a sandbox battle.
 /// </summary>
 public enum Scenes
 {
