@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 public class ArmySelectHighlighter : MonoBehaviour {
 
     public Transform Army;
-    public NPCTeams Team = new NPCTeams();
+    public NPCTeams Team = NPCTeams.TeamA;
 
 	public Vector3 vec;
 

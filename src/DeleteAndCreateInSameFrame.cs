@@ -22,12 +22,12 @@ public class DeleteAndCreateInSameFrame : MonoBehaviour
     {
         while (true)
         {
-            SpawnPool pool = (SpawnPool)Instantiate(poolPrefab);
+            SpawnPool pool = Instantiate(poolPrefab);
             yield return new WaitForSeconds(2);
 
             PoolManager.Pools.Destroy(pool.poolName);
 
-            pool = (SpawnPool)Instantiate(poolPrefab);
+            pool = Instantiate(poolPrefab);
             yield return new WaitForSeconds(2);
 
             PoolManager.Pools.DestroyAll();

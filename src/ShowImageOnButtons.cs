@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// </summary>
 public class ShowImageOnButtons : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
-    public NPCTeams Team = new NPCTeams();
+    public NPCTeams Team = NPCTeams.TeamA;
 
     public Sprite picture;
     public Image img;

@@ -8,13 +8,13 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs 14 (pool examples) and 15 (effects), through the host-only scenes PoolExamples and Effects.
-public class EngineJobsTests : IDisposable
+// The pool examples and the effect scripts, through the host-only scenes PoolExamples and Effects.
+public class PoolAndEffectTests : IDisposable
 {
     readonly StringWriter log = new StringWriter();
     readonly TextWriter console = Console.Out;
 
-    public EngineJobsTests()
+    public PoolAndEffectTests()
     {
         TestWorld.NewRun();
         Console.SetOut(log);
