@@ -2,7 +2,7 @@
 // paths MetaData loads them from (Database/<army>/<index>/Prefab/<index>), with the corpse that replaces
 // a dead unit and the two projectiles the Projectiles pool spawns. They sit under an inactive holder
 // kept across scenes, so only their clones run.
-using IxdaRen.SwiftShadows;
+using LostPolygon.SwiftShadows;
 using UnityEngine;
 
 public static class GridUnits

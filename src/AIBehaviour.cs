@@ -69,7 +69,7 @@ public class AIBehaviour : MonoBehaviour
     private BattleManager BM;
     private MatrixGrid MG;
     private SkinnedMeshRenderer[] Meshes;
-    private IxdaRen.SwiftShadows.SwiftShadow Shadow;
+    private LostPolygon.SwiftShadows.SwiftShadow Shadow;
 
     public AIBehaviour TargetAI;
     public List<AIBehaviour> AIAttackers;
@@ -105,7 +105,7 @@ public class AIBehaviour : MonoBehaviour
         BM = FindObjectOfType<BattleManager>();
         MG = BM.gameObject.GetComponent<MatrixGrid>();
         Meshes = GetComponentsInChildren<SkinnedMeshRenderer>();
-        Shadow = GetComponentInChildren<IxdaRen.SwiftShadows.SwiftShadow>();
+        Shadow = GetComponentInChildren<LostPolygon.SwiftShadows.SwiftShadow>();
 
         // The animator stays off until InitCharacter turns it on after a random delay, so units do
         // not all start in step.

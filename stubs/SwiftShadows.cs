@@ -1,9 +1,9 @@
-// Stand-in for the IxdaRen Swift Shadows package: SwiftShadow as a plain component, and its
+// Stand-in for the LostPolygon Swift Shadows package: SwiftShadow as a plain component, and its
 // ExposedDictionary handed on to Dictionary.
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace IxdaRen.SwiftShadows
+namespace LostPolygon.SwiftShadows
 {
     // A unit's blob shadow; the game only finds it and hides its GameObject.
     public class SwiftShadow : MonoBehaviour
@@ -11,7 +11,7 @@ namespace IxdaRen.SwiftShadows
     }
 }
 
-namespace IxdaRen.SwiftShadows.Internal
+namespace LostPolygon.SwiftShadows.Internal
 {
     public class ExposedDictionary<TKey, TValue> : Dictionary<TKey, TValue>
     {

@@ -4,7 +4,7 @@
 // wired as a designer would: DestroyCrate, FireBeam, CreateWheelColliders, ReadBounds, ClearBounds.
 using System.Globalization;
 using System.Linq;
-using IxdaRen.SwiftShadows;
+using LostPolygon.SwiftShadows;
 using UnityEngine;
 
 public static partial class SceneBuilder

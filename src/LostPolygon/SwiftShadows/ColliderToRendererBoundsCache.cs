@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using IxdaRen.SwiftShadows.Internal;
+using LostPolygon.SwiftShadows.Internal;
 using UnityEngine;
 
-namespace IxdaRen.SwiftShadows {
+namespace LostPolygon.SwiftShadows {
 	/// <summary>
 	/// Caches renderer bounds per collider so repeat lookups skip GetComponent; cached bounds are
 	/// not refreshed until Clear.
